@@ -19,12 +19,12 @@ namespace DCS_100
     }
 
     /// <summary>
-    /// Expects sender to be a MyCNoiseGateAjustControl; its five limit fields are copied into a new
+    /// Expects sender to be a MyComperssorEdit; its five limit fields are copied into a new
     /// LimitEdit before being pushed to the other controls.
     /// </summary>
     private void OnNoiseControlChanged(object sender)
     {
-      var myControl = sender as MyCNoiseGateAjustControl;
+      var myControl = sender as MyComperssorEdit;
       LimitEdit lim = new LimitEdit();
       lim.limit_attack = myControl.glimtData.limit_attack;
       lim.limit_gain = myControl.glimtData.limit_gain;

@@ -36,7 +36,7 @@ namespace DCS_100.Model
         static CMDSender()
         {
             //ACK数据也一样可以提前构造好呀
-            m_DataACK = new byte[] { 1, 32, 3, 0, 15, 0xFF, 0xFF, 0x10, 0, 0, 0x1F, 0, 0, 0, 0x40 };
+            m_DataACK = new byte[] { 1, 32, 3, 0, 15, 0xFF, 0xFF, 0x10, 0, 0, 0x1F, 0, 0, 0x62, 0x40 };
             // The index initializer assigns rather than adds, so two CMD_Type values that cast to
             // the same byte would not throw; the later entry would win. The values are the page
             // numbers PageSwitch sends, 0 to 10 here.

@@ -80,7 +80,7 @@ namespace DCS_100.Model
         {
             ConnectionModel = new ConnectionModel();
 
-            if (DCS_100.MyDatas.OfficeData.OfficeVersion >= DCS_100.MyDatas.OfficeData.OfficeVersionEnum.Office2010_x86)
+            if (DCS_100.MyDatas.OfficeData.OfficeVersion >= DCS_100.MyDatas.OfficeVersion.V2010)
             {
                 PPTOperator = new SlidesOperator();
             }
@@ -129,7 +129,7 @@ namespace DCS_100.Model
         // 播放幻灯片
         public void PlaySlide(string path, int startIndex = 1)
         {
-            if (DCS_100.MyDatas.OfficeData.OfficeVersion < DCS_100.MyDatas.OfficeData.OfficeVersionEnum.Office2010_x86)
+            if (DCS_100.MyDatas.OfficeData.OfficeVersion < DCS_100.MyDatas.OfficeVersion.V2010)
             {
                 System.Windows.MessageBox.Show(LocalizationManager.GetString("Str_LackOfOffice"));
                 return;

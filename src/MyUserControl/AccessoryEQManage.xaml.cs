@@ -35,7 +35,7 @@ namespace DCS_100.MyUserControl
 
             myfft = new DrawerFFT2(4, userFFT);
 
-            this.userFFT.onFFTMouseMoveEvent += new FFTDrawer.fftDrawMouseMove(this.OnfftDrawMouseMove);
+            this.userFFT.onFFTMouseMoveEvent += new FFT.FFTDrawer.fftDrawMouseMove(this.OnfftDrawMouseMove);
 
             this.OnEQControlChangedEvent += new eqControlChanged(this.ChangedEQ);
 

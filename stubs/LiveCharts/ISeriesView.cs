@@ -1,0 +1,16 @@
+// Stand-in for the LiveCharts library (namespace LiveCharts.Definitions.Series): what a chart
+// needs to know of any series.
+using LiveCharts;
+
+namespace LiveCharts.Definitions.Series
+{
+    /// <summary>
+    /// One series of a chart: its title and its values.
+    /// </summary>
+    public interface ISeriesView
+    {
+        string Title { get; set; }
+
+        IChartValues Values { get; set; }
+    }
+}
