@@ -37,6 +37,14 @@ namespace DCS_100
         }
 
         /// <summary>
+        /// 摄像机页和幻灯片页: 按钮的 Tag 是页面类型
+        /// </summary>
+        private void MoveToPage_Click(object sender, RoutedEventArgs e)
+        {
+            ViewModelCommunication.MyMessager.Notify(ViewModelCommunication.MoveToPage, (PageType)((Button)sender).Tag);
+        }
+
+        /// <summary>
         /// 未连接时搜索设备, 已连接时断开
         /// </summary>
         private void LinkButton_Click(object sender, RoutedEventArgs e)

@@ -338,6 +338,8 @@ namespace DCS_100
             vote.CanMoveBackward = true;
             vote.CanMoveForward = false;
             _MainPageList.Add(vote);
+            _MainPageList.Add(cameraManagementPage);
+            _MainPageList.Add(playSlideControlPage);
             // The first page is shown before the messenger handlers are registered, so nothing
             // sent during construction reaches this instance.
             FrameChanged(_MainPageList[0]);
@@ -416,6 +418,7 @@ namespace DCS_100
 
                         if (tempItem != null && tempItem.PageType == pageType)
                         {
+                            _PreviousMainPage = FrameContent;
                             FrameChanged(item);
                             break;
                         }
