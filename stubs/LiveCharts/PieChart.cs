@@ -15,27 +15,12 @@ using LiveCharts.Definitions.Series;
 namespace LiveCharts.Wpf
 {
     /// <summary>
-    /// Pie (or, with InnerRadius, doughnut) chart. Slices start at the top and run clockwise in
+    /// Pie chart. Slices start at the top and run clockwise in
     /// series order; a series with no value (or a negative one) gets no slice but keeps its
     /// colour index. The tooltip of a slice shows its title and value.
     /// </summary>
     public class PieChart : Chart
     {
-        public static readonly DependencyProperty InnerRadiusProperty = DependencyProperty.Register(
-            "InnerRadius", typeof(double), typeof(PieChart),
-            new PropertyMetadata(0.0, OnInnerRadiusChanged));
-
-        public double InnerRadius
-        {
-            get { return (double)GetValue(InnerRadiusProperty); }
-            set { SetValue(InnerRadiusProperty, value); }
-        }
-
-        private static void OnInnerRadiusChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
-        {
-            ((PieChart)d).RequestRefresh();
-        }
-
         protected override void Draw(Canvas canvas, Size size)
         {
             SeriesCollection collection = Series;
@@ -56,7 +41,6 @@ namespace LiveCharts.Wpf
             {
                 return;
             }
-            double inner = Math.Max(0, Math.Min(InnerRadius, radius - 1));
             Point center = new Point(size.Width / 2, size.Height / 2);
 
             double angle = -90;
@@ -70,7 +54,7 @@ namespace LiveCharts.Wpf
                 ISeriesView series = seriesList[i];
                 string valueText = sums[i].ToString("0.##", CultureInfo.CurrentCulture);
                 Path slice = new Path();
-                slice.Data = CreateSector(center, radius, inner, angle, sweep);
+                slice.Data = CreateSector(center, radius, angle, sweep);
                 slice.Fill = BrushFor(series, i);
                 slice.Stroke = Brushes.White;
                 slice.StrokeThickness = 1;
@@ -80,7 +64,7 @@ namespace LiveCharts.Wpf
                 PieSeries pie = series as PieSeries;
                 if (pie != null && pie.DataLabels)
                 {
-                    double labelRadius = inner > 0 ? (inner + radius) / 2 : radius * 0.65;
+                    double labelRadius = radius * 0.65;
                     Point at = PointAt(center, labelRadius, angle + sweep / 2);
                     TextBlock label = new TextBlock();
                     label.Text = valueText;
@@ -114,23 +98,14 @@ namespace LiveCharts.Wpf
         }
 
         /// <summary>
-        /// A sector from startDegrees sweeping clockwise (0 degrees points right, -90 up); a ring
-        /// sector when inner is above zero. A full turn is a circle (or ring).
+        /// A sector from startDegrees sweeping clockwise (0 degrees points right, -90 up). A full
+        /// turn is a circle.
         /// </summary>
-        private static Geometry CreateSector(Point center, double radius, double inner, double startDegrees, double sweepDegrees)
+        private static Geometry CreateSector(Point center, double radius, double startDegrees, double sweepDegrees)
         {
             if (sweepDegrees >= 359.99)
             {
-                EllipseGeometry outerCircle = new EllipseGeometry(center, radius, radius);
-                if (inner <= 0)
-                {
-                    return outerCircle;
-                }
-                GeometryGroup ring = new GeometryGroup();
-                ring.FillRule = FillRule.EvenOdd;
-                ring.Children.Add(outerCircle);
-                ring.Children.Add(new EllipseGeometry(center, inner, inner));
-                return ring;
+                return new EllipseGeometry(center, radius, radius);
             }
 
             double endDegrees = startDegrees + sweepDegrees;
@@ -138,23 +113,10 @@ namespace LiveCharts.Wpf
             PathFigure figure = new PathFigure();
             figure.IsClosed = true;
             figure.IsFilled = true;
-            if (inner > 0)
-            {
-                figure.StartPoint = PointAt(center, inner, startDegrees);
-                figure.Segments.Add(new LineSegment(PointAt(center, radius, startDegrees), true));
-                figure.Segments.Add(new ArcSegment(PointAt(center, radius, endDegrees), new Size(radius, radius),
-                    0, isLargeArc, SweepDirection.Clockwise, true));
-                figure.Segments.Add(new LineSegment(PointAt(center, inner, endDegrees), true));
-                figure.Segments.Add(new ArcSegment(PointAt(center, inner, startDegrees), new Size(inner, inner),
-                    0, isLargeArc, SweepDirection.Counterclockwise, true));
-            }
-            else
-            {
-                figure.StartPoint = center;
-                figure.Segments.Add(new LineSegment(PointAt(center, radius, startDegrees), true));
-                figure.Segments.Add(new ArcSegment(PointAt(center, radius, endDegrees), new Size(radius, radius),
-                    0, isLargeArc, SweepDirection.Clockwise, true));
-            }
+            figure.StartPoint = center;
+            figure.Segments.Add(new LineSegment(PointAt(center, radius, startDegrees), true));
+            figure.Segments.Add(new ArcSegment(PointAt(center, radius, endDegrees), new Size(radius, radius),
+                0, isLargeArc, SweepDirection.Clockwise, true));
             PathGeometry geometry = new PathGeometry();
             geometry.Figures.Add(figure);
             return geometry;
