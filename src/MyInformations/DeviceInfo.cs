@@ -32,10 +32,5 @@ namespace DCS_100.MyInformations
             if (IsRouter != other.IsRouter) return IsRouter ? -1 : 1;
             return ID.CompareTo(other.ID);
         }
-
-        public override string ToString()
-        {
-            return IsRouter ? Name : Name + " " + ID;
-        }
     }
 }
