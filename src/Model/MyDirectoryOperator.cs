@@ -40,25 +40,23 @@ namespace DCS_100.Model
 
         public static string SaveFileDialog(string extension, string fileName)
         {
-            Microsoft.Win32.SaveFileDialog dialog = new Microsoft.Win32.SaveFileDialog()
-            {
-                FileName = fileName,
-                DefaultExt = extension,
-                Filter = extension + "|*." + extension,
-                InitialDirectory = CreateDir("MainData")
-            };
-            return dialog.ShowDialog() == true ? dialog.FileName : null;
+            return ShowFileDialog(new Microsoft.Win32.SaveFileDialog(), extension, fileName);
         }
 
         public static string OpenFileDialog(string extension, string fileName)
         {
-            Microsoft.Win32.OpenFileDialog dialog = new Microsoft.Win32.OpenFileDialog()
-            {
-                FileName = fileName,
-                DefaultExt = extension,
-                Filter = extension + "|*." + extension,
-                InitialDirectory = CreateDir("MainData")
-            };
+            return ShowFileDialog(new Microsoft.Win32.OpenFileDialog(), extension, fileName);
+        }
+
+        /// <summary>
+        /// 在 MainData 文件夹中选择指定扩展名的文件; 取消时返回 null
+        /// </summary>
+        private static string ShowFileDialog(Microsoft.Win32.FileDialog dialog, string extension, string fileName)
+        {
+            dialog.FileName = fileName;
+            dialog.DefaultExt = extension;
+            dialog.Filter = extension + "|*." + extension;
+            dialog.InitialDirectory = CreateDir("MainData");
             return dialog.ShowDialog() == true ? dialog.FileName : null;
         }
     }
