@@ -1,4 +1,4 @@
-using System.Linq;
+using System.Threading;
 using CommLibrary;
 using DCS_100.Model;
 using DCS_100.MyDatas;
@@ -121,9 +121,12 @@ namespace DCS_100.Tests
                     // slot 1, filter 0, frequency 0, Q 35, gain 36 - 12, not bypassed
                     Assert.Equal(new byte[] { 1, 0, 0, 0, 35, 24, 0 }, frame[11..18]);
 
+                    // the tick that sent the last frame clears the queue after sending; let it finish
+                    Thread.Sleep(100);
                     MainData.DCS100data.Sendcmd_EQAdjust(9);
                     Assert.Equal(new byte[] { 0, 0, 3, 0 }, link.ReadFrame()[11..15]);
 
+                    Thread.Sleep(100);
                     MainData.DCS100data.Sendcmd_EQAdjust(3);
                     Assert.Equal(new byte[] { 5, 0, 1, 35 }, link.ReadFrame()[11..15]);
                 }
