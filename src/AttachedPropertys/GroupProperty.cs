@@ -27,14 +27,10 @@ namespace DCS_100.AttachedPropertys
 
         private static void OnGroupNameChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (e.OldValue is string oldGroup && GroupControls.TryGetValue(oldGroup, out List<Control> oldList))
-                oldList.Remove((Control)d);
-            if (e.NewValue is string group)
-            {
-                if (!GroupControls.TryGetValue(group, out List<Control> list))
-                    GroupControls[group] = list = new List<Control>();
-                list.Add((Control)d);
-            }
+            string group = (string)e.NewValue;
+            if (!GroupControls.TryGetValue(group, out List<Control> list))
+                GroupControls[group] = list = new List<Control>();
+            list.Add((Control)d);
         }
     }
 }
