@@ -440,7 +440,7 @@ namespace DCS_100.MyUserControl
                 }
                 RotationProperty.SetAngle(monitorVol, Vol[1]);
                 DataBinding.GetDataBinding().MonitorVol = Vol[1];
-                VolControl.Value = Vol[1];
+                MVolControl.Value = Vol[1];
             }
             VolSign[2] = false;
 
@@ -470,7 +470,7 @@ namespace DCS_100.MyUserControl
             }
             RotationProperty.SetAngle(speakerVol, Vol[0]);
             DataBinding.GetDataBinding().SpeakerVol = Vol[0];
-            MVolControl.Value = Vol[0];
+            VolControl.Value = Vol[0];
             VolSign[2] = false;
         }
 
@@ -497,7 +497,7 @@ namespace DCS_100.MyUserControl
             }
             RotationProperty.SetAngle(monitorVol, Vol[1]);
             DataBinding.GetDataBinding().MonitorVol = Vol[1];
-            VolControl.Value = Vol[1];
+            MVolControl.Value = Vol[1];
             VolSign[2] = false;
         }
 
