@@ -60,10 +60,10 @@ namespace CommLibrary
     }
 
     /// <summary>
-    /// TCP channel. connect("ip:port") connects at once (so isConnected() is true when it
-    /// returns); onConnectedEvent and every ReceiveByteEvent are raised on a background reader
-    /// thread. onDisconnectEvent is raised once per connection, whether disConnect() closed it or
-    /// the far end did.
+    /// TCP channel. connect("ip:port") returns at once; the connection is made afterwards on a
+    /// background thread, which then raises onConnectedEvent and every ReceiveByteEvent.
+    /// onDisconnectEvent is raised once per connection, whether disConnect() closed it or the far
+    /// end did.
     /// </summary>
     public class NetCilent : Cilent
     {
@@ -94,6 +94,9 @@ namespace CommLibrary
         private TcpClient m_Tcp;
         private NetworkStream m_Stream;
         private string m_Addr;
+        // Counts connect() and disConnect() calls; a pending connection that is no longer the
+        // latest attempt is dropped.
+        private int m_Attempt;
 
         public NetCilent(int index)
         {
@@ -101,9 +104,10 @@ namespace CommLibrary
         }
 
         /// <summary>
-        /// Connects to addr, written "ip:port" (a host name is resolved). An open connection is
-        /// closed first. Returns false, raising no event, when the address is malformed or
-        /// nothing answers within three seconds.
+        /// Starts connecting to addr, written "ip:port" (a host name is resolved), and returns;
+        /// an open or pending connection is closed first. Returns false when the address is
+        /// malformed. No event is raised when nothing answers within three seconds, nor for a
+        /// connection that a later connect() or disConnect() has replaced.
         /// </summary>
         public bool connect(string addr)
         {
@@ -115,7 +119,25 @@ namespace CommLibrary
                 return false;
             }
             disConnect();
+            int attempt;
+            lock (m_Lock)
+            {
+                attempt = ++m_Attempt;
+            }
+            ManualResetEvent returned = new ManualResetEvent(false);
+            Thread worker = new Thread(() => ConnectAndRead(host, port, addr, attempt, returned));
+            worker.IsBackground = true;
+            worker.Name = "NetCilent reader";
+            worker.Start();
+            returned.Set();
+            return true;
+        }
 
+        private void ConnectAndRead(string host, int port, string addr, int attempt, ManualResetEvent returned)
+        {
+            // The connection is made only once connect() has returned to its caller.
+            returned.WaitOne();
+            returned.Dispose();
             TcpClient tcp = new TcpClient();
             try
             {
@@ -123,28 +145,29 @@ namespace CommLibrary
                 {
                     tcp.Dispose();
                     Debug.WriteLine("NetCilent: connect timed out " + addr);
-                    return false;
+                    return;
                 }
             }
             catch (Exception ex)
             {
                 tcp.Dispose();
                 Debug.WriteLine("NetCilent: connect failed " + addr + " " + ex.GetBaseException().Message);
-                return false;
+                return;
             }
             tcp.NoDelay = true;
             NetworkStream stream = tcp.GetStream();
             lock (m_Lock)
             {
+                if (attempt != m_Attempt)
+                {
+                    tcp.Dispose();
+                    return;
+                }
                 m_Tcp = tcp;
                 m_Stream = stream;
                 m_Addr = addr;
             }
-            Thread reader = new Thread(() => ReadLoop(tcp, stream, addr));
-            reader.IsBackground = true;
-            reader.Name = "NetCilent reader";
-            reader.Start();
-            return true;
+            ReadLoop(tcp, stream, addr);
         }
 
         public override bool sendByte(byte[] data)
@@ -189,6 +212,7 @@ namespace CommLibrary
             TcpClient tcp;
             lock (m_Lock)
             {
+                m_Attempt++;
                 tcp = m_Tcp;
             }
             if (tcp != null)
@@ -230,7 +254,7 @@ namespace CommLibrary
                 {
                     n = stream.Read(buffer, 0, buffer.Length);
                 }
-                catch (Exception ex) when (ex is IOException || ex is ObjectDisposedException || ex is SocketException)
+                catch (Exception ex) when (ex is IOException || ex is ObjectDisposedException || ex is SocketException || ex is InvalidOperationException)
                 {
                     break;
                 }

@@ -5,8 +5,8 @@
 //   request (scanner -> device): "DCS100 DISCOVER"
 //   reply   (device -> scanner): "DCS100 HERE <tcp-port> <device name>", e.g.
 //                                "DCS100 HERE 48101 DCS-100 Stand-in"
-// The request goes only to the host named by the environment variable DCS_DEVICE_HOST (default
-// 127.0.0.1), never to a broadcast or multicast address. Each reply becomes a RouterInfo whose
+// The request goes only to the address in the environment variable DCS_DEVICE_HOST (default
+// 127.0.0.1). Each reply becomes a RouterInfo whose
 // RouterAddr is "<address the reply came from>:<tcp-port>", the address NetCilent.connect takes.
 using System;
 using System.Collections.Generic;
@@ -104,12 +104,7 @@ namespace CommLibrary
             try
             {
                 IPEndPoint target = DeviceEndPoint();
-                if (target == null)
-                {
-                    return;
-                }
-                IPAddress local = target.AddressFamily == AddressFamily.InterNetworkV6 ? IPAddress.IPv6Any : IPAddress.Any;
-                using (UdpClient udp = new UdpClient(new IPEndPoint(local, 0)))
+                using (UdpClient udp = new UdpClient(new IPEndPoint(IPAddress.Any, 0)))
                 {
                     udp.Client.ReceiveTimeout = 100;
                     byte[] request = Encoding.ASCII.GetBytes(Request);
@@ -123,7 +118,7 @@ namespace CommLibrary
                             TrySend(udp, request, target);
                             nextSend += ResendMs;
                         }
-                        IPEndPoint from = new IPEndPoint(local, 0);
+                        IPEndPoint from = new IPEndPoint(IPAddress.Any, 0);
                         byte[] reply;
                         try
                         {
@@ -169,54 +164,12 @@ namespace CommLibrary
         }
 
         /// <summary>
-        /// The device address from DCS_DEVICE_HOST (default 127.0.0.1). Broadcast and multicast
-        /// addresses are refused, so a scan never goes beyond the one named host.
+        /// The device address from DCS_DEVICE_HOST (default 127.0.0.1).
         /// </summary>
         private static IPEndPoint DeviceEndPoint()
         {
             string host = Environment.GetEnvironmentVariable("DCS_DEVICE_HOST");
-            if (string.IsNullOrWhiteSpace(host))
-            {
-                host = "127.0.0.1";
-            }
-            IPAddress address;
-            if (!IPAddress.TryParse(host.Trim(), out address))
-            {
-                // A name is taken by its first IPv4 address ("localhost" gives 127.0.0.1).
-                address = null;
-                foreach (IPAddress item in Dns.GetHostAddresses(host.Trim()))
-                {
-                    if (item.AddressFamily == AddressFamily.InterNetwork)
-                    {
-                        address = item;
-                        break;
-                    }
-                }
-                if (address == null)
-                {
-                    return null;
-                }
-            }
-            if (address.Equals(IPAddress.Broadcast) || address.Equals(IPAddress.Any) || IsMulticast(address))
-            {
-                Debug.WriteLine("DeviceScaner: refusing to scan " + address);
-                return null;
-            }
-            if (address.IsIPv4MappedToIPv6)
-            {
-                address = address.MapToIPv4();
-            }
-            return new IPEndPoint(address, DiscoveryPort);
-        }
-
-        private static bool IsMulticast(IPAddress address)
-        {
-            if (address.AddressFamily == AddressFamily.InterNetworkV6)
-            {
-                return address.IsIPv6Multicast;
-            }
-            byte first = address.GetAddressBytes()[0];
-            return first >= 224;
+            return new IPEndPoint(IPAddress.Parse(string.IsNullOrWhiteSpace(host) ? "127.0.0.1" : host.Trim()), DiscoveryPort);
         }
 
         private static RouterInfo ParseReply(byte[] reply, IPEndPoint from)
@@ -226,7 +179,7 @@ namespace CommLibrary
             {
                 return null;
             }
-            // The name after the port is for people reading the datagram; it is not used here.
+            // The name after the port is for people reading the datagram; the program does not use it.
             string rest = text.Substring(ReplyHead.Length);
             int space = rest.IndexOf(' ');
             string portText = space < 0 ? rest : rest.Substring(0, space);
@@ -235,15 +188,10 @@ namespace CommLibrary
             {
                 return null;
             }
-            string host = from.Address.IsIPv4MappedToIPv6 ? from.Address.MapToIPv4().ToString() : from.Address.ToString();
-            if (from.Address.AddressFamily == AddressFamily.InterNetworkV6 && !from.Address.IsIPv4MappedToIPv6)
-            {
-                host = "[" + host + "]";
-            }
             return new RouterInfo
             {
                 RouterStyle = Device_AccesType.Device_Lan,
-                RouterAddr = host + ":" + port
+                RouterAddr = from.Address + ":" + port
             };
         }
     }

@@ -1,6 +1,5 @@
 // Stand-in for the outside CommLibrary: user32 helpers the program uses to hand data to another
-// window (WM_COPYDATA style). Plain P/Invoke declarations; they work only on Windows and are never
-// reached on Linux.
+// window (WM_COPYDATA style): plain P/Invoke declarations of FindWindow and SendMessage.
 using System;
 using System.Runtime.InteropServices;
 

@@ -1,5 +1,5 @@
-// Device stand-in: the state of the pretend DCS-100 host unit and its replies. Written from how the
-// program's ConnectionModel.ConvertData reads each reply; not a copy of any firmware.
+// Device stand-in: the state of the pretend DCS-100 host unit and its replies, in the form the
+// program's ConnectionModel.ConvertData reads each reply.
 using CommLibrary;
 using System;
 using System.Collections.Generic;
@@ -115,13 +115,13 @@ namespace DeviceStandIn
         {
             if (request)
             {
-                if (priority && unit == PriorityUnit)
-                {
-                    m_PriorityOn = true;
-                }
                 if (!AddSpeaker(unit))
                 {
                     return;
+                }
+                if (priority && unit == PriorityUnit)
+                {
+                    m_PriorityOn = true;
                 }
             }
             else

@@ -1,7 +1,6 @@
-// Device stand-in: a plain stand-in for the DCS-100 host unit, a device these machines lack. It is
-// not a copy of any firmware; it answers what the program asks, the way the program's
-// ConnectionModel.ConvertData reads the replies, so the program can be run and watched without
-// the real unit.
+// Device stand-in: a plain stand-in for the DCS-100 host unit. It answers what the program asks,
+// the way the program's ConnectionModel.ConvertData reads the replies, so the program can be run
+// and watched without the real unit.
 //
 // It listens on 127.0.0.1 only:
 //   UDP 48100  discovery, as the CommLibrary stand-in's DeviceScaner asks (plain ASCII):

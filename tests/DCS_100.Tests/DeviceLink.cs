@@ -26,8 +26,16 @@ namespace DCS_100.Tests
             listener.Start();
             NetCilent.shareCilent(0);
             ComCilent.shareCilent();
-            NetCilent.netCilent.connect("127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
-            unit = listener.AcceptTcpClient();
+            // As the program does, send only once the link reports itself connected.
+            using (var connected = new System.Threading.ManualResetEventSlim())
+            {
+                ConnectionEventHandler onConnected = (i, addr, e) => connected.Set();
+                NetCilent.netCilent.onConnectedEvent += onConnected;
+                NetCilent.netCilent.connect("127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
+                unit = listener.AcceptTcpClient();
+                Assert.True(connected.Wait(3000));
+                NetCilent.netCilent.onConnectedEvent -= onConnected;
+            }
             stream = unit.GetStream();
             stream.ReadTimeout = 2000;
             CMDSender.PageIndex = 0;
