@@ -45,6 +45,14 @@ namespace DCS_100
         }
 
         /// <summary>
+        /// 报表设置对话框
+        /// </summary>
+        private void Report_Click(object sender, RoutedEventArgs e)
+        {
+            new ReportSetting { Owner = this }.ShowDialog();
+        }
+
+        /// <summary>
         /// 未连接时搜索设备, 已连接时断开
         /// </summary>
         private void LinkButton_Click(object sender, RoutedEventArgs e)

@@ -20,6 +20,14 @@ namespace DCS_100.MainPage
             timeselect.SelectedIndex = 1;
         }
 
+        /// <summary>
+        /// Each time the page is shown again.
+        /// </summary>
+        private void Page_Loaded(object sender, RoutedEventArgs e)
+        {
+            ((ViewModel.ConferenceVoteEditing)DataContext).AnotherPageLoadCommand.Execute(null);
+        }
+
         public bool CanMoveForward { get; set; }
 
         public bool CanMoveBackward { get; set; }

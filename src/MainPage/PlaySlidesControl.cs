@@ -18,6 +18,14 @@ namespace DCS_100.MainPage
             InitializeComponent();
         }
 
+        /// <summary>
+        /// Each time the page is shown, the slide list is rebuilt.
+        /// </summary>
+        private void Page_Loaded(object sender, RoutedEventArgs e)
+        {
+            ((ViewModel.PlaySlideControl)DataContext).PageLoadCommand.Execute(null);
+        }
+
         public bool CanMoveForward { get; set; }
 
         public bool CanMoveBackward { get; set; }
