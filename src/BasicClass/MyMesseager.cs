@@ -36,18 +36,14 @@ namespace DCS_100.BasicClass
 
         private void Add(string key, Delegate handler)
         {
-            lock (handlers)
-            {
-                if (!handlers.TryGetValue(key, out List<Delegate> list))
-                    handlers[key] = list = new List<Delegate>();
-                list.Add(handler);
-            }
+            if (!handlers.TryGetValue(key, out List<Delegate> list))
+                handlers[key] = list = new List<Delegate>();
+            list.Add(handler);
         }
 
         private Delegate[] Handlers(string key)
         {
-            lock (handlers)
-                return handlers.TryGetValue(key, out List<Delegate> list) ? list.ToArray() : new Delegate[0];
+            return handlers.TryGetValue(key, out List<Delegate> list) ? list.ToArray() : new Delegate[0];
         }
     }
 }

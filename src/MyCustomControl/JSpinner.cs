@@ -4,7 +4,7 @@ using System.Windows.Controls;
 namespace DCS_100.MyCustomControl
 {
     /// <summary>
-    /// 数值调节框: 上下按钮改变数值, 用户改变时发出 ValueChangedEvent
+    /// 数值调节框: 上下按钮在 0..31 内改变数值, 用户改变时发出 ValueChangedEvent
     /// </summary>
     public class JSpinner : UserControl
     {
@@ -15,10 +15,6 @@ namespace DCS_100.MyCustomControl
         private readonly TextBlock valueText = new TextBlock() { Width = 36, TextAlignment = TextAlignment.Center, VerticalAlignment = VerticalAlignment.Center };
 
         private int _Value;
-
-        public int Minimum { get; set; } = 0;
-
-        public int Maximum { get; set; } = 31;
 
         /// <summary>
         /// 代码设置数值时不发出事件
@@ -50,7 +46,7 @@ namespace DCS_100.MyCustomControl
         private void Step(int step)
         {
             int value = _Value + step;
-            if (value < Minimum || value > Maximum) return;
+            if (value < 0 || value > 31) return;
             Value = value;
             ValueChangedEvent?.Invoke(this, value);
         }
