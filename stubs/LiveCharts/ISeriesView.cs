@@ -5,12 +5,10 @@ using LiveCharts;
 namespace LiveCharts.Definitions.Series
 {
     /// <summary>
-    /// One series of a chart: its title and its values.
+    /// One series of a chart: its values.
     /// </summary>
     public interface ISeriesView
     {
-        string Title { get; set; }
-
         IChartValues Values { get; set; }
     }
 }

@@ -1,43 +1,22 @@
-// Stand-in for the LiveCharts library (namespace LiveCharts.Defaults): a single number that
-// tells its chart when it changes.
-using System.ComponentModel;
-
+// Stand-in for the LiveCharts library (namespace LiveCharts.Defaults): a single number, the
+// value of one pie slice.
 namespace LiveCharts.Defaults
 {
     /// <summary>
-    /// A number that raises PropertyChanged("Value") when it is set to a different value.
+    /// A number given when it is made.
     /// </summary>
-    public class ObservableValue : INotifyPropertyChanged
+    public class ObservableValue
     {
-        private double _value;
-
-        public ObservableValue()
-        {
-        }
+        private readonly double _value;
 
         public ObservableValue(double value)
         {
             _value = value;
         }
 
-        public event PropertyChangedEventHandler PropertyChanged;
-
         public double Value
         {
             get { return _value; }
-            set
-            {
-                if (_value.Equals(value))
-                {
-                    return;
-                }
-                _value = value;
-                PropertyChangedEventHandler handler = PropertyChanged;
-                if (handler != null)
-                {
-                    handler(this, new PropertyChangedEventArgs("Value"));
-                }
-            }
         }
     }
 }

@@ -3,28 +3,154 @@
 // Each series is one slice, drawn as a WPF Path sector sized by the sum of its values.
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Shapes;
+using System.Windows.Threading;
 using LiveCharts;
-using LiveCharts.Charts;
 using LiveCharts.Definitions.Series;
 
 namespace LiveCharts.Wpf
 {
     /// <summary>
-    /// Pie chart. Slices start at the top and run clockwise in
-    /// series order; a series with no value (or a negative one) gets no slice but keeps its
-    /// colour index. The tooltip of a slice shows its title and value.
+    /// Pie chart drawing on one Canvas. Slices start at the top and run clockwise in series
+    /// order; series i is painted with SeriesColors[i] (wrapping round), and a series with no
+    /// value (or a negative one) gets no slice but keeps its colour index. Setting Series or
+    /// SeriesColors, or adding to or clearing the series collection, schedules one redraw on the
+    /// element's dispatcher, so the collection may change on any thread. Without colours the
+    /// chart draws nothing.
     /// </summary>
-    public class PieChart : Chart
+    public class PieChart : FrameworkElement
     {
-        protected override void Draw(Canvas canvas, Size size)
+        public static readonly DependencyProperty SeriesProperty = DependencyProperty.Register(
+            "Series", typeof(SeriesCollection), typeof(PieChart),
+            new PropertyMetadata(null, OnSourcePropertyChanged));
+
+        public static readonly DependencyProperty SeriesColorsProperty = DependencyProperty.Register(
+            "SeriesColors", typeof(ColorsCollection), typeof(PieChart),
+            new PropertyMetadata(null, OnSourcePropertyChanged));
+
+        private readonly Canvas _canvas = new Canvas();
+        private SeriesCollection _hookedCollection;
+        private volatile bool _refreshPending;
+
+        public PieChart()
+        {
+            _canvas.ClipToBounds = true;
+            AddVisualChild(_canvas);
+            Loaded += delegate { RequestRefresh(); };
+            Unloaded += delegate { Unhook(); };
+        }
+
+        public SeriesCollection Series
+        {
+            get { return (SeriesCollection)GetValue(SeriesProperty); }
+            set { SetValue(SeriesProperty, value); }
+        }
+
+        public ColorsCollection SeriesColors
+        {
+            get { return (ColorsCollection)GetValue(SeriesColorsProperty); }
+            set { SetValue(SeriesColorsProperty, value); }
+        }
+
+        protected override int VisualChildrenCount
+        {
+            get { return 1; }
+        }
+
+        protected override Visual GetVisualChild(int index)
+        {
+            if (index != 0)
+            {
+                throw new ArgumentOutOfRangeException("index");
+            }
+            return _canvas;
+        }
+
+        protected override Size MeasureOverride(Size availableSize)
+        {
+            _canvas.Measure(availableSize);
+            double width = double.IsInfinity(availableSize.Width) ? 200 : availableSize.Width;
+            double height = double.IsInfinity(availableSize.Height) ? 200 : availableSize.Height;
+            return new Size(width, height);
+        }
+
+        protected override Size ArrangeOverride(Size finalSize)
+        {
+            _canvas.Arrange(new Rect(finalSize));
+            return finalSize;
+        }
+
+        protected override void OnRenderSizeChanged(SizeChangedInfo sizeInfo)
+        {
+            base.OnRenderSizeChanged(sizeInfo);
+            RequestRefresh();
+        }
+
+        private static void OnSourcePropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            ((PieChart)d).RequestRefresh();
+        }
+
+        /// <summary>
+        /// Schedules one redraw on the dispatcher; further requests before it runs are merged.
+        /// </summary>
+        private void RequestRefresh()
+        {
+            if (_refreshPending)
+            {
+                return;
+            }
+            _refreshPending = true;
+            Dispatcher.BeginInvoke(new Action(Refresh), DispatcherPriority.Render);
+        }
+
+        /// <summary>
+        /// Watches the current series collection (instead of the one watched before) and redraws.
+        /// </summary>
+        private void Refresh()
+        {
+            _refreshPending = false;
+            Unhook();
+            _hookedCollection = Series;
+            if (_hookedCollection != null)
+            {
+                _hookedCollection.CollectionChanged += OnCollectionChanged;
+            }
+            _canvas.Children.Clear();
+            Size size = new Size(ActualWidth, ActualHeight);
+            if (size.Width > 0 && size.Height > 0)
+            {
+                Draw(_canvas, size);
+            }
+        }
+
+        private void Unhook()
+        {
+            if (_hookedCollection != null)
+            {
+                _hookedCollection.CollectionChanged -= OnCollectionChanged;
+                _hookedCollection = null;
+            }
+        }
+
+        private void OnCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            RequestRefresh();
+        }
+
+        /// <summary>
+        /// Draws every slice and data label on the (already emptied) canvas.
+        /// </summary>
+        private void Draw(Canvas canvas, Size size)
         {
             SeriesCollection collection = Series;
-            if (collection == null)
+            ColorsCollection colors = SeriesColors;
+            if (collection == null || colors == null || colors.Count == 0)
             {
                 return;
             }
@@ -51,23 +177,20 @@ namespace LiveCharts.Wpf
                 {
                     continue;
                 }
-                ISeriesView series = seriesList[i];
-                string valueText = sums[i].ToString("0.##", CultureInfo.CurrentCulture);
                 Path slice = new Path();
                 slice.Data = CreateSector(center, radius, angle, sweep);
-                slice.Fill = BrushFor(series, i);
+                slice.Fill = new SolidColorBrush(colors[i % colors.Count]);
                 slice.Stroke = Brushes.White;
                 slice.StrokeThickness = 1;
-                slice.ToolTip = string.IsNullOrEmpty(series.Title) ? valueText : series.Title + ": " + valueText;
                 canvas.Children.Add(slice);
 
-                PieSeries pie = series as PieSeries;
+                PieSeries pie = seriesList[i] as PieSeries;
                 if (pie != null && pie.DataLabels)
                 {
                     double labelRadius = radius * 0.65;
                     Point at = PointAt(center, labelRadius, angle + sweep / 2);
                     TextBlock label = new TextBlock();
-                    label.Text = valueText;
+                    label.Text = sums[i].ToString("0.##", CultureInfo.CurrentCulture);
                     label.FontWeight = FontWeights.Bold;
                     label.Foreground = Brushes.Black;
                     label.IsHitTestVisible = false;
