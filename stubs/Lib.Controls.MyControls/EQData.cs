@@ -1,6 +1,6 @@
 // Stand-in for the outside control library Lib.Controls.MyControls: the EQ and limiter
 // records the program edits (band indices into the tables of Tables.cs) and EQParam, one band
-// in real numbers. Nothing here touches WPF, so these classes load without it.
+// in real numbers.
 using System.Collections.Generic;
 
 namespace Lib.Controls

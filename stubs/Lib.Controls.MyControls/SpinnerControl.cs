@@ -13,7 +13,7 @@ namespace Lib.Controls
     /// The pages name their spinners "spinFreq_N", "spinGain_N", "spinQ_N" and give no band or
     /// kind, so both are read from the name: N is the band (itg of the event), the word the kind.
     /// A spinner with a Tag (the accessory page: "0" frequency, "1" gain, "2" Q) reports
-    /// EQFragType.OtherType. Minimum/Maximum, when not set, follow the table the kind indexes.
+    /// EQFragType.OtherType. A step stays within the table the kind indexes (main EQ gain: 12..60).
     /// </summary>
     public class SpinnerControl : UserControl
     {
@@ -24,12 +24,6 @@ namespace Lib.Controls
 
         public static readonly DependencyProperty ValueProperty = DependencyProperty.Register(
             nameof(Value), typeof(int), typeof(SpinnerControl), new FrameworkPropertyMetadata(0, OnValueChanged));
-
-        public static readonly DependencyProperty MinimumProperty = DependencyProperty.Register(
-            nameof(Minimum), typeof(int), typeof(SpinnerControl), new FrameworkPropertyMetadata(0));
-
-        public static readonly DependencyProperty MaximumProperty = DependencyProperty.Register(
-            nameof(Maximum), typeof(int), typeof(SpinnerControl), new FrameworkPropertyMetadata(100));
 
         private readonly TextBlock _text = new TextBlock
         {
@@ -70,18 +64,6 @@ namespace Lib.Controls
         {
             get { return (int)GetValue(ValueProperty); }
             set { SetValue(ValueProperty, value); }
-        }
-
-        public int Minimum
-        {
-            get { return (int)GetValue(MinimumProperty); }
-            set { SetValue(MinimumProperty, value); }
-        }
-
-        public int Maximum
-        {
-            get { return (int)GetValue(MaximumProperty); }
-            set { SetValue(MaximumProperty, value); }
         }
 
         /// <summary>The text shown. A new Value shows its own text again until this is set.</summary>
@@ -150,16 +132,18 @@ namespace Lib.Controls
             return null;
         }
 
+        /// <summary>The indices of the spinner's table; 0..100 for a spinner without one.</summary>
         private void Range(out int min, out int max)
         {
             double[] table = Table();
-            min = ReadLocalValue(MinimumProperty) != DependencyProperty.UnsetValue || table == null ? Minimum : 0;
-            max = ReadLocalValue(MaximumProperty) != DependencyProperty.UnsetValue || table == null ? Maximum : table.Length - 1;
+            min = 0;
+            max = table == null ? 100 : table.Length - 1;
             // The main EQ accepts gains 12..60 (-12..+12 dB) only.
-            if (Kind() == EQFragType.EQ_Gain && ReadLocalValue(MinimumProperty) == DependencyProperty.UnsetValue)
+            if (Kind() == EQFragType.EQ_Gain)
+            {
                 min = 12;
-            if (Kind() == EQFragType.EQ_Gain && ReadLocalValue(MaximumProperty) == DependencyProperty.UnsetValue)
                 max = 60;
+            }
         }
 
         private string DefaultText()

@@ -1,6 +1,6 @@
 // Stand-in for the outside control library Lib.Controls.MyControls: the value tables the
 // program indexes with EQ band indices (frequency, gain, Q, crossover types). The numbers are
-// this stand-in's own choice, sized for every index the program uses. No WPF here.
+// this stand-in's own choice, sized for every index the program uses.
 using System;
 
 namespace Lib.Controls
