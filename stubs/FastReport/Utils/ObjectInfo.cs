@@ -1,5 +1,5 @@
 // Stand-in for the outside FastReport report generator: one entry of the registry of report
-// objects (exports, data connections). An entry without a type is a folder of entries.
+// objects (the PDF export and its folder). An entry without a type is a folder of entries.
 using System;
 using System.Collections.Generic;
 

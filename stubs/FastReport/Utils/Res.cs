@@ -1,5 +1,5 @@
 // Stand-in for the outside FastReport report generator: display texts of registry entries,
-// one language (English).
+// one language (English): the text of the PDF export, the one entry the program shows.
 using System.Collections.Generic;
 
 namespace FastReport.Utils
@@ -8,9 +8,7 @@ namespace FastReport.Utils
     {
         private static readonly Dictionary<string, string> texts = new Dictionary<string, string>()
         {
-            { "Export", "Export" },
             { "Export,Pdf", "pdf" },
-            { "Connections", "Connections" },
         };
 
         /// <summary>The text for a resource id, or the id itself when there is none.</summary>
