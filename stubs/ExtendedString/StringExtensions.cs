@@ -1,5 +1,5 @@
 // Stand-in for the outside ExtendedString library: string helpers called as extension methods.
-// Only RightJustified, which DCS_100 uses to build camera preset labels, is here.
+// It has RightJustified, which DCS_100 uses to build camera preset labels.
 namespace ExtendedString
 {
     public static class StringExtensions
