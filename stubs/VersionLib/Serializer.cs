@@ -1,15 +1,17 @@
-// Stand-in for the outside VersionLib library: saves and reads object graphs in files of this
-// stand-in's own binary format (see BinaryGraph). A file that does not exist, or that is not in
-// this format, reads as null.
+// Stand-in for the outside VersionLib library: saves an object to a file and reads it back. The
+// file holds the object's type name ("Full.Name, AssemblyName") on its first line and the object
+// as XmlSerializer writes it after that. A file that does not exist, or that does not hold such a
+// record, reads as null.
 using System;
 using System.IO;
+using System.Xml.Serialization;
 
 namespace VersionLib
 {
     public static class Serializer
     {
-        /// <summary>Extension added to record names that do not already end with it.</summary>
-        public const string Extension = ".bin";
+        /// <summary>The types VersionInformation's object members hold besides int.</summary>
+        private static readonly Type[] ExtraTypes = { typeof(string[]), typeof(byte[]) };
 
         /// <summary>
         /// Saves a record as NAME.bin in the program folder (AppContext.BaseDirectory).
@@ -20,8 +22,7 @@ namespace VersionLib
         }
 
         /// <summary>
-        /// Saves a record as NAME.bin in the given folder, created if missing. A rooted name is
-        /// used as it is.
+        /// Saves a record as NAME.bin in the given folder. A rooted name is used as it is.
         /// </summary>
         public static void SaveToBinary(VersionInformation information, string name, string folder)
         {
@@ -43,51 +44,50 @@ namespace VersionLib
         }
 
         /// <summary>
-        /// Writes any object graph (public and private fields, arrays, lists, dictionaries) to
-        /// the exact path given.
+        /// Writes an object (its public properties and fields) to the exact path given.
         /// </summary>
         public static void SaveBinFile(object graph, string path)
         {
-            if (string.IsNullOrWhiteSpace(path))
+            Type type = graph.GetType();
+            using (StreamWriter writer = new StreamWriter(path))
             {
-                throw new ArgumentException("A file path is needed.", nameof(path));
-            }
-            string folder = Path.GetDirectoryName(Path.GetFullPath(path));
-            if (!string.IsNullOrEmpty(folder))
-            {
-                Directory.CreateDirectory(folder);
-            }
-            using (FileStream stream = new FileStream(path, FileMode.Create, FileAccess.Write))
-            {
-                BinaryGraph.Write(stream, graph);
+                writer.WriteLine(type.FullName + ", " + type.Assembly.GetName().Name);
+                new XmlSerializer(type, ExtraTypes).Serialize(writer, graph);
             }
         }
 
         /// <summary>
-        /// Reads the object graph saved by SaveBinFile; null when the file is missing or is not
-        /// in this format.
+        /// Reads the object saved by SaveBinFile; null when the file is missing or holds no such
+        /// record.
         /// </summary>
         public static object ReadBinFile(string path)
         {
-            if (string.IsNullOrWhiteSpace(path) || !File.Exists(path))
+            if (!File.Exists(path))
             {
                 return null;
             }
-            using (FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read))
+            using (StreamReader reader = new StreamReader(path))
             {
-                return BinaryGraph.Read(stream);
+                try
+                {
+                    // A first line that is no type name gives null, or FileLoadException when
+                    // its assembly part is malformed; XML that does not fit the type gives
+                    // InvalidOperationException.
+                    Type type = Type.GetType(reader.ReadLine() ?? string.Empty, false);
+                    return type == null ? null : new XmlSerializer(type, ExtraTypes).Deserialize(reader);
+                }
+                catch (Exception e) when (e is InvalidOperationException || e is FileLoadException)
+                {
+                    return null;
+                }
             }
         }
 
         private static string RecordPath(string name, string folder)
         {
-            if (string.IsNullOrWhiteSpace(name))
+            if (!name.EndsWith(".bin", StringComparison.OrdinalIgnoreCase))
             {
-                throw new ArgumentException("A record name is needed.", nameof(name));
-            }
-            if (!name.EndsWith(Extension, StringComparison.OrdinalIgnoreCase))
-            {
-                name += Extension;
+                name += ".bin";
             }
             return Path.Combine(folder ?? AppContext.BaseDirectory, name);
         }

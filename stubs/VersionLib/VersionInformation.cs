@@ -4,7 +4,7 @@ namespace VersionLib
 {
     /// <summary>
     /// A record of application and device identity. AppID holds whatever the caller gives it
-    /// (an int or a byte array); Key holds any value, e.g. the string[] parts of a file name.
+    /// (an int or a byte array); Key holds the string[] parts of a file name.
     /// </summary>
     public class VersionInformation
     {
