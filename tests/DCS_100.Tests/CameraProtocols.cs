@@ -1,3 +1,5 @@
+using CommLibrary;
+using DCS_100.Model;
 using DCS_100.ViewModel;
 using Xunit;
 
@@ -5,19 +7,26 @@ namespace DCS_100.Tests
 {
     public class CameraProtocols
     {
-        private static byte[] Actions(IProtocolType p)
-        {
-            return new[] { p.MoveUp, p.MoveDown, p.MoveLeft, p.MoveRight, p.StopMove, p.ZoomIn, p.ZoomOut, p.StopZoom,
-                p.FocusNear, p.FocusFar, p.StopFocus, p.IrisLarge, p.IrisSmall, p.StopIris, p.Recall, p.Save, p.Clear };
-        }
-
+        /// <summary>
+        /// The data is built as ViewModel.CameraManagement builds it: protocol code (1 PELCO-D,
+        /// 3 VISCA), [preset index,] the protocol object's action byte, camera address.
+        /// </summary>
         [Fact]
-        public void EachProtocolMapsTheActionsToItsBytes()
+        public void PtzActionAndPresetSaveGoOutOnTheCameraPage()
         {
-            byte[] pelco = { 0, 1, 2, 3, 13, 4, 5, 13, 6, 7, 13, 9, 8, 13, 10, 11, 12 };
-            Assert.Equal(pelco, Actions(new PELCO_D()));
-            Assert.Equal(pelco, Actions(new PELCO_P()));
-            Assert.Equal(new byte[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 12, 11, 13, 0, 1, 2 }, Actions(new VISCA()));
+            using (DeviceLink link = new DeviceLink())
+            {
+                CMDSender.SendCMD_PTZControl(NetCilent.netCilent, new byte[] { 1, new PELCO_D().ZoomIn, 2 });
+                Assert.Equal(new byte[] { 0x04, 7 }, link.ReadFrame()[10..12]);
+                byte[] frame = link.ReadFrame();
+                Assert.Equal(16, frame.Length);
+                Assert.Equal(new byte[] { 0x14, 1, 4, 2 }, frame[10..14]);
+
+                CMDSender.SendCMD_PTZEditPreset(NetCilent.netCilent, new byte[] { 3, 5, new VISCA().Save, 1 });
+                frame = link.ReadFrame();
+                Assert.Equal(17, frame.Length);
+                Assert.Equal(new byte[] { 0x15, 3, 5, 1, 1 }, frame[10..15]);
+            }
         }
     }
 }

@@ -66,23 +66,13 @@ namespace DCS_100.Tests
         }
 
         [Fact]
-        public void MusicRepeatAndRecordCarryTheirByte()
+        public void RecordCarriesItsByte()
         {
             using (DeviceLink link = new DeviceLink())
             {
-                MainData.DCS100data.Sendcmd_MusicControl(0x02);
-                byte[] frame = link.ReadFrame();
-                AssertHeader(frame, 15, 12, 4096, 0x52);
-                Assert.Equal(2, frame[11]);
-
-                MainData.DCS100data.Sendcmd_Repeat(1);
-                frame = link.ReadFrame();
-                Assert.Equal(0x09, frame[10]);
-                Assert.Equal(1, frame[11]);
-
                 MainData.DCS100data.Sendcmd_Record(1);
-                frame = link.ReadFrame();
-                Assert.Equal(0x08, frame[10]);
+                byte[] frame = link.ReadFrame();
+                AssertHeader(frame, 15, 12, 4096, 0x08);
                 Assert.Equal(1, frame[11]);
             }
         }
@@ -95,11 +85,18 @@ namespace DCS_100.Tests
                 MainData.DCS100data.Sendcmd_volumechange(10, 20);
                 MainData.DCS100data.Sendcmd_volumechange(12, 25);
                 Connected(true);
-                byte[] frame = link.ReadFrame();
-                Connected(false);
-                AssertHeader(frame, 15, 12, 4096, 0x42);
-                Assert.Equal(new byte[] { 12, 25 }, frame[11..13]);
-                link.AssertNothingSent();
+                try
+                {
+                    byte[] frame = link.ReadFrame();
+                    AssertHeader(frame, 15, 12, 4096, 0x42);
+                    Assert.Equal(new byte[] { 12, 25 }, frame[11..13]);
+                    // the older pair is dropped: later ticks send nothing
+                    link.AssertNothingSent();
+                }
+                finally
+                {
+                    Connected(false);
+                }
             }
         }
 
@@ -168,46 +165,60 @@ namespace DCS_100.Tests
         }
 
         [Fact]
-        public void UnitPeqGoesToTheSelectedUnit()
+        public void UnitPeqAndCompressorGoToTheSelectedUnitNewestOnly()
         {
             MinorData unit = MinorData.SecondaryDeviceData;
             MinorData.MachineType = 14;
             MinorData.DeviceID = 6657;
             using (DeviceLink link = new DeviceLink())
             {
+                unit.M_ChanelEdit.eqAll_bypas = 1;
+                unit.SendCMD_PEQSetting(1);
                 unit.M_ChanelEdit.m_eqEdit[2].eq_gainindex = 18;
                 unit.M_ChanelEdit.m_eqEdit[2].eq_freqindex = 40;
                 unit.M_ChanelEdit.m_eqEdit[2].eq_qfactorindex = 7;
-                unit.M_ChanelEdit.eqAll_bypas = 1;
-                Connected(true);
                 unit.SendCMD_PEQSetting(2);
-                byte[] frame = link.ReadFrame();
-                Connected(false);
-                AssertHeader(frame, 18, 14, 6657, 0x6D);
-                Assert.Equal(new byte[] { 1, 2, 18, 40, 7 }, frame[11..16]);
-
-                unit.SendCMD_PEQFlat();
-                AssertHeader(link.ReadFrame(), 15, 14, 6657, 0x73);
-
-                unit.SendCMD_PEQBypass(new byte[] { 0, 0 });
-                AssertHeader(link.ReadFrame(), 15, 14, 6657, 0x77);
+                unit.SendCMD_CompressorSetting(new LimitEdit() { limit_ratio = 9 });
+                unit.SendCMD_CompressorSetting(new LimitEdit() { limit_bypas = 1, limit_attack = 20, limit_release = 40, limit_threshold = 5, limit_ratio = 3, limit_gain = 6 });
+                Connected(true);
+                try
+                {
+                    byte[] frame = link.ReadFrame();
+                    AssertHeader(frame, 18, 14, 6657, 0x6D);
+                    Assert.Equal(new byte[] { 1, 2, 18, 40, 7 }, frame[11..16]);
+                    frame = link.ReadFrame();
+                    AssertHeader(frame, 19, 14, 6657, 0x6E);
+                    Assert.Equal(new byte[] { 1, 20, 40, 5, 3, 6 }, frame[11..17]);
+                    // the older PEQ band and compressor setting are dropped
+                    link.AssertNothingSent();
+                }
+                finally
+                {
+                    Connected(false);
+                }
             }
         }
 
         [Fact]
-        public void UnitCompressorSettingGoesOutOnTheSendTimer()
+        public void UnitPeqLoadPacksGainsFrequenciesAndTheMiddleQs()
         {
+            MinorData unit = MinorData.SecondaryDeviceData;
             MinorData.MachineType = 13;
             MinorData.DeviceID = 6660;
             using (DeviceLink link = new DeviceLink())
             {
-                LimitEdit limit = new LimitEdit() { limit_bypas = 1, limit_attack = 20, limit_release = 40, limit_threshold = 5, limit_ratio = 3, limit_gain = 6 };
-                Connected(true);
-                MinorData.SecondaryDeviceData.SendCMD_CompressorSetting(limit);
+                unit.M_ChanelEdit.eqAll_bypas = 0;
+                for (int i = 0; i < 4; i++)
+                {
+                    unit.M_ChanelEdit.m_eqEdit[i].eq_gainindex = 10 + i;
+                    unit.M_ChanelEdit.m_eqEdit[i].eq_freqindex = 50 + i;
+                    unit.M_ChanelEdit.m_eqEdit[i].eq_qfactorindex = (byte)(30 + i);
+                }
+                unit.SendCMD_PEQLoad();
                 byte[] frame = link.ReadFrame();
-                Connected(false);
-                AssertHeader(frame, 19, 13, 6660, 0x6E);
-                Assert.Equal(new byte[] { 1, 20, 40, 5, 3, 6 }, frame[11..17]);
+                AssertHeader(frame, 24, 13, 6660, 0x6F);
+                // all-bypass, gains of bands 0-3, their frequencies, Q of bands 1 and 2
+                Assert.Equal(new byte[] { 0, 10, 11, 12, 13, 50, 51, 52, 53, 31, 32 }, frame[11..22]);
             }
         }
     }

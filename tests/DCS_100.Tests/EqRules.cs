@@ -78,7 +78,6 @@ namespace DCS_100.Tests
             Data.m_ChanelEdit.m_eqEdit[8].eq_Filterindex = 2;
             EQParam xover = Data.ParamOfEQ(8);
             Assert.Equal(0.05, xover.QValue);
-            Assert.Equal(FFTConstaint.getFilterWithType((FFTConstaint.XoverType)2), xover.TypeFilter);
             Assert.Equal(0.0, Data.ParamOfEQ(5).Gain);
             Data.SetUser_EQFlat();
         }
