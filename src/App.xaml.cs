@@ -77,7 +77,7 @@ namespace DCS_100
         SystemModel.GetInstance().MinorWindow = wm;
         SystemModel.GetInstance().MyPlayWindow = wm;
       }
-      else if (screens.Count() == 2)
+      else if (screens.Count() >= 2)
       {
         System.Windows.Forms.Screen scr0 = System.Windows.Forms.Screen.AllScreens[0];
         System.Windows.Forms.Screen scr1 = System.Windows.Forms.Screen.AllScreens[1];
@@ -89,7 +89,7 @@ namespace DCS_100
         w1.Top = rect0.Top;
         w1.Left = rect0.Left;
 
-        // On two screens MinorWindow starts at the second screen's working-area corner.
+        // On two or more screens MinorWindow starts at the second screen's working-area corner.
         wm.Top = rect1.Top;
         wm.Left = rect1.Left;
         w1.Show();

@@ -923,7 +923,7 @@ namespace DCS_100.Model
         /// <param name="deviceID"></param>
         public static void SendCMD_COMPBypass(CommLibrary.Cilent mclient, byte[] data, byte machineType, int deviceID)
         {
-            SendCMD_PRIMARY(mclient, machineType, deviceID, 15, DCS100_HOST_CMD.EQBypass, "COMP Bypass send", data);
+            SendCMD_PRIMARY(mclient, machineType, deviceID, 15, (byte)FinalConst.CMD_Type_COMBypass, "COMP Bypass send", data);
         }
 
         /// <summary>

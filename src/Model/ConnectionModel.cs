@@ -663,7 +663,10 @@ namespace DCS_100.Model
                             else
                                 fileName = "NO DEVICE";
                         }
-                        UIDataBinding.FileName = fileName;
+                        if (Package[23] != 1)
+                        {
+                            UIDataBinding.FileName = fileName;
+                        }
 
                         // 密码
                         int passwordIndex = dataLen - 8;
@@ -938,7 +941,7 @@ namespace DCS_100.Model
                         {
                             UIDataBinding.FileName = "Saving";
                         }
-                        else
+                        else if (Package[11] == 1)
                         {
                             UIDataBinding.FileName = "Ready";
                         }

@@ -233,12 +233,19 @@ namespace DCS_100.Model
             string homePhone = "null", string notes = "null", int gender = 0,
             string picturePath = "null", int memberType = 0 )
         {
-            string newInformation = string.Format(SQL.InsertMemberInfo,
-                name, birthDate, gender, address, homePhone, notes, picturePath, memberType);
-            string command = string.Format(SQL.InsertRecord, SQL.Table_Members, newInformation);
+            // The values go in as parameters, so a quote in a name or note is stored as typed.
+            string command = string.Format(SQL.InsertRecord, SQL.Table_Members, SQL.InsertMemberInfo);
 
 
             SQLiteCommand commondSQL = new SQLiteCommand(command, _MySQLiteConnection);
+            commondSQL.Parameters.AddWithValue("@Name", name ?? string.Empty);
+            commondSQL.Parameters.AddWithValue("@BirthDate", birthDate ?? string.Empty);
+            commondSQL.Parameters.AddWithValue("@Gender", gender);
+            commondSQL.Parameters.AddWithValue("@Address", address ?? string.Empty);
+            commondSQL.Parameters.AddWithValue("@Contact", homePhone ?? string.Empty);
+            commondSQL.Parameters.AddWithValue("@Notes", notes ?? string.Empty);
+            commondSQL.Parameters.AddWithValue("@PicturePath", picturePath ?? string.Empty);
+            commondSQL.Parameters.AddWithValue("@MemberType", memberType);
             commondSQL.ExecuteNonQuery();
         }
 
@@ -258,12 +265,23 @@ namespace DCS_100.Model
             string position = "", string contact = "", string picturePath = "", string seatNumber = "", string UnitID = "" ,
             string Attendance = "", string VoteID = "", string tableName = "")
         {
-            string newInformation = string.Format(SQL.InsertNewMemberInfo,
-                no, name, gender, ethnicGroup, department, position, contact, picturePath, seatNumber, UnitID, Attendance, VoteID, memberType );
-            string command = string.Format(SQL.InsertRecord, tableName, newInformation);
+            string command = string.Format(SQL.InsertRecord, tableName, SQL.InsertNewMemberInfo);
 
 
             SQLiteCommand commondSQL = new SQLiteCommand(command, _MySQLiteConnection);
+            commondSQL.Parameters.AddWithValue("@No", no);
+            commondSQL.Parameters.AddWithValue("@Name", name ?? string.Empty);
+            commondSQL.Parameters.AddWithValue("@Gender", gender);
+            commondSQL.Parameters.AddWithValue("@EthnicGroup", ethnicGroup ?? string.Empty);
+            commondSQL.Parameters.AddWithValue("@Department", department ?? string.Empty);
+            commondSQL.Parameters.AddWithValue("@Position", position ?? string.Empty);
+            commondSQL.Parameters.AddWithValue("@Contact", contact ?? string.Empty);
+            commondSQL.Parameters.AddWithValue("@PicturePath", picturePath ?? string.Empty);
+            commondSQL.Parameters.AddWithValue("@SeatNumber", seatNumber ?? string.Empty);
+            commondSQL.Parameters.AddWithValue("@UnitID", UnitID ?? string.Empty);
+            commondSQL.Parameters.AddWithValue("@Attendance", Attendance ?? string.Empty);
+            commondSQL.Parameters.AddWithValue("@VoteID", VoteID ?? string.Empty);
+            commondSQL.Parameters.AddWithValue("@MemberType", memberType);
             commondSQL.ExecuteNonQuery();
         }
 
@@ -285,10 +303,12 @@ namespace DCS_100.Model
         {
             if(ConfirmRecord("Name", userName, SQL.Table_Users) == false)
             {
-                string newInformation = string.Format(SQL.InsertUserInfo, userName, password, permissionLevel);
-                string command = string.Format(SQL.InsertRecord, SQL.Table_Users, newInformation);
+                string command = string.Format(SQL.InsertRecord, SQL.Table_Users, SQL.InsertUserInfo);
 
                 SQLiteCommand commondSQL = new SQLiteCommand(command, _MySQLiteConnection);
+                commondSQL.Parameters.AddWithValue("@Name", userName ?? string.Empty);
+                commondSQL.Parameters.AddWithValue("@Password", password ?? string.Empty);
+                commondSQL.Parameters.AddWithValue("@PermissionLevel", permissionLevel ?? string.Empty);
                 commondSQL.ExecuteNonQuery();
 
                 return true;
@@ -393,11 +413,12 @@ namespace DCS_100.Model
         public DataTable Select(string tableName, string selectType, string selectValue)
         {
             
-            string searchRecord = string.Format(SQL.Equation_Text, selectType, selectValue);
+            string searchRecord = string.Format(SQL.Equation_Number, selectType, "@selectValue");
             string selectCommand = string.Format(SQL.SelectAppointedRecord,
                 tableName, searchRecord);
 
             SQLiteCommand commondSQL = new SQLiteCommand(selectCommand, _MySQLiteConnection);
+            commondSQL.Parameters.AddWithValue("@selectValue", selectValue ?? string.Empty);
             SQLiteDataReader reader = commondSQL.ExecuteReader();
             DataTable dataTable = new DataTable();
             dataTable.Load(reader);
@@ -743,10 +764,11 @@ namespace DCS_100.Model
         //--------------
         public void UpdateUserInfo(int userID, string name, string password, int permissionlevel)
         {
-            string updateCommand = string.Format(SQL.UpdateUserInfo,
-                name, password, permissionlevel, userID);
-
-            SQLiteCommand commondSQL = new SQLiteCommand(updateCommand, _MySQLiteConnection);
+            SQLiteCommand commondSQL = new SQLiteCommand(SQL.UpdateUserInfo, _MySQLiteConnection);
+            commondSQL.Parameters.AddWithValue("@Name", name ?? string.Empty);
+            commondSQL.Parameters.AddWithValue("@Password", password ?? string.Empty);
+            commondSQL.Parameters.AddWithValue("@PermissionLevel", permissionlevel);
+            commondSQL.Parameters.AddWithValue("@UserID", userID);
             commondSQL.ExecuteNonQuery();
         }
         #endregion Update Record

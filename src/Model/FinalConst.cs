@@ -144,7 +144,7 @@ namespace DCS_100.Model
 
         public const int CMD_Len_COMBypass = 0x0F;
 
-        public const int CMD_Type_COMBypass = 0x77;
+        public const int CMD_Type_COMBypass = 0x76;
 
         public const int CMD_Len_COMAllBypass = 0x0F;
 

@@ -23,7 +23,7 @@ namespace DCS_100.Model
         public static readonly string TableInfo_Members = @"[ID] INTEGER PRIMARY KEY AUTOINCREMENT," + "[No] TEXT NULL," + "[Name] TEXT NULL," + "[Birthdate] TEXT NULL,"
             + "[Gender] TEXT NOT NULL DEFAULT 0," + "[EthnicGroup] TEXT NULL,"
             + "[Department] TEXT NULL," + "[Position] TEXT NULL," + "[Address] TEXT NULL," + "[Contact] TEXT NULL," + "[Notes] TEXT NULL,"
-            + "[PicturePath] TEXT NULL";
+            + "[PicturePath] TEXT NULL," + "[MemberType] TEXT DEFAULT 0";
 
         public static readonly string Table_Conferences = @"AllConferences";
 
@@ -78,14 +78,15 @@ namespace DCS_100.Model
         public static readonly string InsertConferenceInfo = @"([Name],[Password],[Date],[Order],[ConferenceMember],[ConferenceResult],"
             + @"[ConferenceAttendance],[ConferenceFiles]) VALUES('{0}','{1}','{2}','{3}','{4}','{5}','{6}','{7}')";
 
-        public static readonly string InsertMemberInfo = @"(Name,BirthDate,Gender,Address,HomePhone,Notes,PicturePath,MemberType) VALUES('{0}','{1}','{2}','{3}','{4}','{5}','{6}','{7}')";
+        public static readonly string InsertMemberInfo = @"(Name,BirthDate,Gender,Address,Contact,Notes,PicturePath,MemberType) VALUES(@Name,@BirthDate,@Gender,@Address,@Contact,@Notes,@PicturePath,@MemberType)";
 
         public static readonly string InsertNewMemberInfo = @"([No],[Name],[Gender],[EthnicGroup],[Department],[Position],[Contact],[PicturePath],"
-            + @"[SeatNumber],[UnitID],[Attendance],[VoteID],[MemberType]) VALUES('{0}','{1}','{2}','{3}','{4}','{5}','{6}','{7}','{8}','{9}','{10}','{11}','{12}')";
+            + @"[SeatNumber],[UnitID],[Attendance],[VoteID],[MemberType]) VALUES(@No,@Name,@Gender,@EthnicGroup,@Department,@Position,@Contact,@PicturePath,"
+            + @"@SeatNumber,@UnitID,@Attendance,@VoteID,@MemberType)";
 
         public static readonly string InsertConferenceMember = @"(ID) VALUES({0})";
 
-        public static readonly string InsertUserInfo = @"([Name],[Password],[PermissionLevel]) VALUES('{0}','{1}',{2})";
+        public static readonly string InsertUserInfo = @"([Name],[Password],[PermissionLevel]) VALUES(@Name,@Password,@PermissionLevel)";
         public static readonly string InsertResultInfo = @"([ResultName],[Type],[PreparationSlogan],[StartSlogan],[StopSlogan],[VoteTime],[VoteIndex])"
             + @" VALUES('{0}',{1},'{2}','{3}','{4}',{5},{6})";
 
@@ -104,7 +105,7 @@ namespace DCS_100.Model
 
         public static readonly string SelectAppointedRecord = @"SELECT * FROM [{0}] WHERE {1}";
 
-        public static readonly string SelectConferenceMember = @"SELECT * FROM AllMembers {0} WHERE {0}.ID=AllMembers.ID";
+        public static readonly string SelectConferenceMember = @"SELECT * FROM AllMembers, [{0}] WHERE [{0}].ID=AllMembers.ID";
 
 
 
@@ -135,6 +136,6 @@ namespace DCS_100.Model
 
         public static readonly string ResultOfVote = @"{0} INT DEFAULT 0";
 
-        public static readonly string UpdateUserInfo = @"UPDATE AllUsers SET Name='{0}', Password='{1}', PermissionLevel={2} WHERE UserID={3}";
+        public static readonly string UpdateUserInfo = @"UPDATE AllUsers SET Name=@Name, Password=@Password, PermissionLevel=@PermissionLevel WHERE UserID=@UserID";
     }
 }

@@ -27,8 +27,8 @@ namespace DCS_100.Model
         private Boolean _bAssistantOn;
         private int _SlideCount;
         /// <summary>
-        /// Exported thumbnails keyed by 0-based slide index. Entries are added once and never
-        /// removed or replaced in this class.
+        /// Exported thumbnails keyed by 0-based slide index, of the presentation OpenPPT opened
+        /// last. OpenPPT disposes and empties them.
         /// </summary>
         private Dictionary<int, System.Drawing.Bitmap> _Thumbnail = new Dictionary<int, System.Drawing.Bitmap>();
         /// <summary>
@@ -49,7 +49,8 @@ namespace DCS_100.Model
         private double _offsetY;
 
         /// <summary>
-        /// Presentations opened by OpenPPT, keyed by the file path exactly as passed in.
+        /// Presentations opened by OpenPPT, keyed by the file path exactly as passed in, while they
+        /// are open.
         /// </summary>
         private Dictionary<string, PowerPoint.Presentation> _PresentationsDictionary = new Dictionary<string, PowerPoint.Presentation>();
         private Dictionary<string, PowerPoint.Application> _ApplicationsDictionary = new Dictionary<string, PowerPoint.Application>();
@@ -129,7 +130,10 @@ namespace DCS_100.Model
                 }
                 if (_objPresentation != null)
                 {
+                    // The closed presentation leaves the dictionary, so a later call for the same
+                    // path opens the file again instead of closing it a second time.
                     _objPresentation.Close();
+                    _PresentationsDictionary.Remove(filepath);
                 }
                 _objPresentation = _objPresentations.Open(
                 filepath,
@@ -144,6 +148,13 @@ namespace DCS_100.Model
                 // Slideshow positions start at 1.
                 PresentSlideIndex = 1;
                 _objSlideArray = SplitSlides();
+                // A bitmap keeps its page file locked, so the old ones are disposed before the new
+                // slides are exported under the same names.
+                foreach (System.Drawing.Bitmap thumbnail in _Thumbnail.Values)
+                {
+                    thumbnail.Dispose();
+                }
+                _Thumbnail.Clear();
                 _objSlideShowSettings = _objPresentation.SlideShowSettings;
                 // Off by default; each PlayPPT overload sets looping itself before Run.
                 _objSlideShowSettings.LoopUntilStopped = MC.MsoTriState.msoFalse;
@@ -220,7 +231,7 @@ namespace DCS_100.Model
         /// <returns></returns>
         public int PreviousSlide()
         {
-            if (_objApp != null && PresentSlideIndex > 0)
+            if (_objApp != null && PresentSlideIndex > 1)
             {
                 _objPresentation.SlideShowWindow.View.Previous();
                 PresentSlideIndex = _objPresentation.SlideShowWindow.View.CurrentShowPosition;
@@ -239,11 +250,17 @@ namespace DCS_100.Model
             if (HasInitialPPT == true)
             {
                 // Close and Quit failures are swallowed so that the COM references below are still
-                // released.
+                // released. Quit runs even when Close fails.
                 try
                 {
-                    _objPresentation.Close();
-                    _objApp.Quit();
+                    try
+                    {
+                        _objPresentation.Close();
+                    }
+                    finally
+                    {
+                        _objApp.Quit();
+                    }
                 }
                 catch (Exception ex)
                 {
@@ -425,8 +442,8 @@ namespace DCS_100.Model
         public System.Drawing.Bitmap GetSingleThumbnail(string name, string path)
         {
             var fname = string.Format("{0}.bmp", name.ToString());
-            _objSlideArray[0].Export(path, "bmp", 1200, 900);
-            System.Drawing.Bitmap returnValue = new System.Drawing.Bitmap(AppDomain.CurrentDomain.BaseDirectory + fname);
+            _objSlideArray[0].Export(path + fname, "bmp", 1200, 900);
+            System.Drawing.Bitmap returnValue = new System.Drawing.Bitmap(path + fname);
             return returnValue;
         }
 

@@ -157,7 +157,6 @@ namespace DCS_100.Model
 
             Spire.Presentation.PictureShape picShape = pic.PictureFill.Picture;
             System.Drawing.Image image = picShape.EmbedImage.Image;
-            image.Save("12747.jpg");
             return image;
         }
 

@@ -202,7 +202,7 @@ namespace DCS_100.Model
 
             if (!PlayWindowVisible)
             {
-
+                MinorWindow.Show();
                 PlayWindowVisible = true;
             }
         }

@@ -221,5 +221,20 @@ namespace DCS_100.Tests
                 Assert.Equal(new byte[] { 0, 10, 11, 12, 13, 50, 51, 52, 53, 31, 32 }, frame[11..22]);
             }
         }
+
+        [Fact]
+        public void UnitPeqAndCompressorBypassGoOutUnderTheirOwnCodes()
+        {
+            MinorData unit = MinorData.SecondaryDeviceData;
+            MinorData.MachineType = 13;
+            MinorData.DeviceID = 6660;
+            using (DeviceLink link = new DeviceLink())
+            {
+                unit.SendCMD_PEQBypass(new byte[] { 1, 0 });
+                AssertHeader(link.ReadFrame(), 15, 13, 6660, 0x77);
+                unit.SendCMD_COMPBypass(new byte[] { 1, 0 });
+                AssertHeader(link.ReadFrame(), 15, 13, 6660, 0x76);
+            }
+        }
     }
 }
