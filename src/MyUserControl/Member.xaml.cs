@@ -47,10 +47,12 @@ namespace DCS_100.MyUserControl
             set
             {
                 // The switch runs before _memberState is assigned, so the Set methods still see
-                // the previous state. SetMemberSilent relies on this to decide whether to lower
-                // the speaking count.
+                // the previous state. SetMemberMute and SetMemberSilent rely on this to decide
+                // whether to lower the speaking count. A state set here always draws, whatever
+                // an earlier click left in _IsFromUi.
                 if (_memberState != value)
                 {
+                    _IsFromUi = false;
                     switch (value)
                     {
                         case MemberState.Mute:
@@ -105,8 +107,7 @@ namespace DCS_100.MyUserControl
             get => _MemberOwnerName;
             set
             {
-                // Owner mirrors this value, but ReturnUserNameExecute writes Owner directly
-                // without updating the field.
+                // Owner mirrors this value.
                 _MemberOwnerName = value;
                 this.Owner.Text = value;
             }
@@ -171,11 +172,11 @@ namespace DCS_100.MyUserControl
             {
                 if (obj[0] == 0)
                 {
-                    Owner.Text = System.Text.Encoding.ASCII.GetString(memberName);
+                    MemberOwnerName = System.Text.Encoding.ASCII.GetString(memberName);
                 }
                 else
                 {
-                    Owner.Text = System.Text.Encoding.UTF8.GetString(memberName);
+                    MemberOwnerName = System.Text.Encoding.UTF8.GetString(memberName);
                 }
             });
         }
@@ -256,15 +257,20 @@ namespace DCS_100.MyUserControl
         {
             this.Dispatcher.Invoke(() =>
             {
-                SpeakingMemberNum--;
                 // When connected and the change came from a click, only the request is sent and
-                // the icons are left as they are. Clearing the flag lets the next change draw.
+                // the icons are left as they are; the device's answer sets MemberState, which
+                // draws and counts. Clearing the flag lets the next change draw.
                 if (Model.SystemModel.GetInstance().OnConnected && _IsFromUi)
                 {
                     _IsFromUi = false;
                     MainData.DCS100data.Sendcmd_TalkRequest(false, TalkID, false);
                     return;
                 }
+                // Only a unit that was speaking is taken off the count. An offline click sets the
+                // state here; MemberState assigns the same value after.
+                if (_memberState == MemberState.speaking)
+                    SpeakingMemberNum--;
+                _memberState = MemberState.Mute;
 
                 this.UserMute.Visibility = Visibility.Visible;
                 this.UserSpeak.Visibility = Visibility.Hidden;
@@ -283,13 +289,14 @@ namespace DCS_100.MyUserControl
         {
             this.Dispatcher.Invoke(() =>
             {
-                SpeakingMemberNum++;
                 if (Model.SystemModel.GetInstance().OnConnected && _IsFromUi)
                 {
                     _IsFromUi = false;
                     MainData.DCS100data.Sendcmd_TalkRequest(false, TalkID, true);
                     return;
                 }
+                SpeakingMemberNum++;
+                _memberState = MemberState.speaking;
 
                 this.UserMute.Visibility = Visibility.Hidden;
                 this.UserSpeak.Visibility = Visibility.Visible;
@@ -307,9 +314,6 @@ namespace DCS_100.MyUserControl
         {
             this.Dispatcher.Invoke(() =>
             {
-                // Only a unit that was speaking is taken off the count.
-                if (_memberState == MemberState.speaking)
-                    SpeakingMemberNum--;
                 if (Model.SystemModel.GetInstance().OnConnected && _IsFromUi)
                 {
                     _IsFromUi = false;
@@ -317,6 +321,10 @@ namespace DCS_100.MyUserControl
                     MainData.DCS100data.Sendcmd_ForbidSingleToTalk(TalkID, !Silent);
                     return;
                 }
+                // Only a unit that was speaking is taken off the count.
+                if (_memberState == MemberState.speaking)
+                    SpeakingMemberNum--;
+                _memberState = MemberState.Forbidden;
                 this.UserSpeak.Visibility = Visibility.Hidden;
                 this.UserMute.Visibility = Visibility.Hidden;
                 this.UserSilent.Visibility = Visibility.Visible;
@@ -428,7 +436,7 @@ namespace DCS_100.MyUserControl
         }
         private void NameComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            this.Owner.Text = this.NameComboBox.SelectedItem.ToString();
+            this.MemberOwnerName = this.NameComboBox.SelectedItem.ToString();
             string str = this.NameComboBox.SelectedItem.ToString();
             this.NameComboBox.Visibility = Visibility.Hidden;
             // The code byte sent with the name depends on whether this is the priority unit.
@@ -446,7 +454,7 @@ namespace DCS_100.MyUserControl
             // Only Enter commits. Leaving the box through LostFocus hides it and sends nothing.
             if (e.Key.Equals(Key.Enter))
             {
-                this.Owner.Text = this.NameTextbox.Text.ToString();
+                this.MemberOwnerName = this.NameTextbox.Text.ToString();
                 string str = this.NameTextbox.Text.ToString();
                 this.NameTextbox.Visibility = Visibility.Hidden;
                 byte code = Priority ? (byte)0x0D : (byte)0x0E;

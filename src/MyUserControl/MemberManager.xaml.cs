@@ -51,13 +51,9 @@ namespace DCS_100.MyUserControl
                     if (_MemberDictionary.TryGetValue(item, out m))
                     {
                         AddMember(m);
-                        // 0 means no priority unit, and no TalkID is 0. Priority is only set here,
-                        // never cleared.
-                        if (MyDatas.DeviceData.PriorityDevice != 0)
-                        {
-                            if (m.TalkID == MyDatas.DeviceData.PriorityDevice)
-                                m.Priority = true;
-                        }
+                        // 0 means no priority unit, and no TalkID is 0. Each shown unit's flag
+                        // follows the latest PriorityDevice, so a former priority unit loses it.
+                        m.Priority = m.TalkID == MyDatas.DeviceData.PriorityDevice;
                     }
                 }
                 SortingMember();
@@ -101,23 +97,24 @@ namespace DCS_100.MyUserControl
         /// </summary>
         void SetMemberState()
         {
-            // Every ID in SpeakingMembers or SilentMembers must be a key here or the indexer
-            // throws. Silent is applied after speaking, so an ID in both ends forbidden; all
-            // others are muted.
+            // IDs in SpeakingMembers or SilentMembers with no unit here are skipped. Silent is
+            // applied after speaking, so an ID in both ends forbidden; all others are muted.
             var members = _MemberDictionary.Keys.ToList();
 
             // 正在发言
             foreach (var id in MyDatas.DeviceData.SpeakingMembers)
             {
                 members.Remove(id);
-                _MemberDictionary[id].MemberState = MemberState.speaking;
+                if (_MemberDictionary.TryGetValue(id, out var m))
+                    m.MemberState = MemberState.speaking;
             }
 
             // 禁言名单
             foreach (var id in MyDatas.DeviceData.SilentMembers)
             {
                 members.Remove(id);
-                _MemberDictionary[id].MemberState = MemberState.Forbidden;
+                if (_MemberDictionary.TryGetValue(id, out var m))
+                    m.MemberState = MemberState.Forbidden;
             }
 
             // 类外成员
