@@ -284,6 +284,7 @@ namespace DCS_100.MyUserControl
             {
                 if (RecordSign)
                 {
+                    i = 0;
                     this.RecordTimer.Start();
                     record_sign2.Fill = new SolidColorBrush(Colors.LightBlue);
                     MusicPause.IsEnabled = false;
@@ -418,7 +419,7 @@ namespace DCS_100.MyUserControl
                     }
                    
                 }
-                RotationProperty.SetAngle(speakerVol, Vol[0]);
+                RotationProperty.SetAngle(speakerVol, Vol[0] * 287.5 / 30);
                 DataBinding.GetDataBinding().SpeakerVol = Vol[0];
                 VolControl.Value = Vol[0];
 
@@ -438,7 +439,7 @@ namespace DCS_100.MyUserControl
                         MainData.DCS100data.Sendcmd_volumechange(Vol[1], Vol[0]);
                     }                       
                 }
-                RotationProperty.SetAngle(monitorVol, Vol[1]);
+                RotationProperty.SetAngle(monitorVol, Vol[1] * 287.5 / 30);
                 DataBinding.GetDataBinding().MonitorVol = Vol[1];
                 MVolControl.Value = Vol[1];
             }
@@ -468,7 +469,7 @@ namespace DCS_100.MyUserControl
                 }
 
             }
-            RotationProperty.SetAngle(speakerVol, Vol[0]);
+            RotationProperty.SetAngle(speakerVol, Vol[0] * 287.5 / 30);
             DataBinding.GetDataBinding().SpeakerVol = Vol[0];
             VolControl.Value = Vol[0];
             VolSign[2] = false;
@@ -495,7 +496,7 @@ namespace DCS_100.MyUserControl
                 }
 
             }
-            RotationProperty.SetAngle(monitorVol, Vol[1]);
+            RotationProperty.SetAngle(monitorVol, Vol[1] * 287.5 / 30);
             DataBinding.GetDataBinding().MonitorVol = Vol[1];
             MVolControl.Value = Vol[1];
             VolSign[2] = false;
@@ -791,6 +792,8 @@ namespace DCS_100.MyUserControl
                     MusicNext.IsEnabled = true;
                     Repeat.IsEnabled = true;
                     MusicControl.IsEnabled = true;
+                    // Back to the dimming the USB state asks for.
+                    MusicControlRow.Opacity = USBExist ? 1 : 0.5;
                 }
             });
         }
