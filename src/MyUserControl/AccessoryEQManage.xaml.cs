@@ -157,8 +157,17 @@ namespace DCS_100.MyUserControl
                     }
                     else
                     {
-                        // This value is not clamped; the byte cast keeps only the low eight bits,
-                        // so 300 becomes 44.
+                        // Q is clamped to the Q table the same way.
+                        if (fvalue >= Final.PEQ_Q.Length)
+                        {
+                            fvalue = Final.PEQ_Q.Length - 1;
+                            spinner.Value = fvalue;
+                        }
+                        if (fvalue < 0)
+                        {
+                            fvalue = 0;
+                            spinner.Value = fvalue;
+                        }
                         MinorData.SecondaryDeviceData.M_ChanelEdit.m_eqEdit[tmpItag].eq_qfactorindex = (byte)fvalue;
                     }                    
 
@@ -434,11 +443,11 @@ namespace DCS_100.MyUserControl
 
         /// <summary>
         /// Spinners with Uid "101" or "102" stay disabled whatever the bypass state; every other
-        /// band control and the Flat, Save and Load buttons follow it.
+        /// band control and the Flat, Save and Load buttons are disabled by either bypass.
         /// </summary>
         private void SetEntireEnabledStatus(bool singleState, bool allState)
         {
-            bool controlEnabled = singleState;
+            bool controlEnabled = singleState || allState;
             foreach (object item in new TraverseChildrenControls().GetChildren((System.Windows.Media.Visual)this.eqGrid, 1))
             {
                 if (item.GetType() == typeof(SpinnerControl))
@@ -462,6 +471,7 @@ namespace DCS_100.MyUserControl
             this.SaveBtn.IsEnabled = !controlEnabled;
             this.LoadBtn.IsEnabled = !controlEnabled;                
             this.bypassBtn.IsSelected = singleState;
+            this.BypasAllBtn.IsSelected = allState;
         }
 
         private void SaveBtn_Click(object sender, RoutedEventArgs e)

@@ -140,9 +140,10 @@ namespace DCS_100.MyUserControl
             // Using the application dispatcher lets this be called from any thread.
             Application.Current.Dispatcher.Invoke((Action)(() =>
             {
-                bool controlEnabled = bypass;
+                bool controlEnabled = bypass || allBypass;
                 this.rightNoiseControl1.IsEnabled = !controlEnabled;
-                this.bypassBtn.IsSelected = controlEnabled;
+                this.bypassBtn.IsSelected = bypass;
+                this.BypasAllBtn.IsSelected = allBypass;
                 this.FlatBtn.IsEnabled = !controlEnabled;
                 this.SaveBtn.IsEnabled = !controlEnabled;
                 this.LoadBtn.IsEnabled = !controlEnabled;

@@ -298,6 +298,10 @@ namespace DCS_100.MyUserControl
             {
                 spinGain.Value = m_eqEdit[eindex].eq_gainindex;
                 spinGain.IsEnabled = MainData.DCS100data.m_ChanelEdit.m_eqEdit[eindex].eq_byPass == 0;
+                if (MainData.DCS100data.m_ChanelEdit.m_eqEdit[eindex].eq_byPass == 0)
+                {
+                    spinGain.IsEnabled = MainData.DCS100data.m_ChanelEdit.eqAll_bypas == 0;
+                }
             }
 
             //get the spinFre control with index.
