@@ -124,17 +124,18 @@ namespace DCS_100.MyDatas
             {
                 // A row goes to at most one gender table and one member-type table. Values other
                 // than the listed codes stay as stored and go into none of the split tables.
+                DataTable genderTable = null;
                 switch (dr[Column_Gender].ToString())
                 {
                     case "0":
                         dr[Column_Gender] = LocalizationManager.GetString("Str_male");
-                        // The localized text is written before ImportRow, so the split tables get
-                        // the display value, not the code.
-                        MaleMemberTableView.ImportRow(dr);
+                        // The gender table imports the row only after the member type below is
+                        // localized too, so the split tables get display values, not codes.
+                        genderTable = MaleMemberTableView;
                         break;
                     case "1":
                         dr[Column_Gender] = LocalizationManager.GetString("Str_female");
-                        FemaleMemberTableView.ImportRow(dr);
+                        genderTable = FemaleMemberTableView;
                         break;
 
                 }
@@ -153,6 +154,7 @@ namespace DCS_100.MyDatas
                         OtherMemberTableView.ImportRow(dr);
                         break;
                 }
+                genderTable?.ImportRow(dr);
             }
             return AllMemberTableForView;
         }

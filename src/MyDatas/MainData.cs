@@ -117,24 +117,31 @@ namespace DCS_100.MyDatas
         /// Throttles EQ and volume traffic so each 80 ms tick sends at most one frame. Pop takes
         /// the newest request and Clear drops the older ones, so a fast slider sweep only sends its
         /// last position. When both stacks hold data, the EQ frame goes first and the volume frame
-        /// waits for the next tick.
+        /// waits for the next tick. Each stack is locked while it is read and while it is pushed,
+        /// so a push waits for the tick and is never cleared unsent.
         /// </summary>
         private void SendTimer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
         {
             SendReady = true;
 
-            if (SendReady && _EQStack.Count != 0)
+            lock (_EQStack)
             {
-                CMDSender.SendCMD_EQAdjust(Client(), _EQStack.Pop(),devProvision);
-                SendReady = false;
-                _EQStack.Clear();
+                if (SendReady && _EQStack.Count != 0)
+                {
+                    CMDSender.SendCMD_EQAdjust(Client(), _EQStack.Pop(),devProvision);
+                    SendReady = false;
+                    _EQStack.Clear();
+                }
             }
 
-            if (SendReady && _VolumnStack.Count != 0)
+            lock (_VolumnStack)
             {
-                CMDSender.SendCMD_VolumeChange(Client(), _VolumnStack.Pop());
-                SendReady = false;
-                _VolumnStack.Clear();
+                if (SendReady && _VolumnStack.Count != 0)
+                {
+                    CMDSender.SendCMD_VolumeChange(Client(), _VolumnStack.Pop());
+                    SendReady = false;
+                    _VolumnStack.Clear();
+                }
             }
         }
         /// <summary>
@@ -333,7 +340,7 @@ namespace DCS_100.MyDatas
             byte[] Volume = { (byte)MonitorVol, (byte)SpeakerVol };
             // Same queueing as the EQ stack: only the latest monitor and speaker pair within a
             // tick reaches the device. Both values are truncated to a byte.
-            _VolumnStack.Push(Volume);
+            lock (_VolumnStack) _VolumnStack.Push(Volume);
         }
         public void Sendcmd_discusschange(int Current_Allow_Num)
         {
@@ -398,7 +405,7 @@ namespace DCS_100.MyDatas
             // Queued rather than sent, and SendTimer_Elapsed transmits only the newest entry.
             // Entries pushed while disconnected stay queued, and the newest is sent on the first
             // tick after reconnecting.
-            _EQStack.Push(eqvalue);
+            lock (_EQStack) _EQStack.Push(eqvalue);
         }
         public void Sendcmd_EQLoad()
         {

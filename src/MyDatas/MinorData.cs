@@ -43,17 +43,23 @@ namespace DCS_100.MyDatas
         }
         private void SendTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
-            if (_PEQStack.Count != 0)
+            lock (_PEQStack)
             {
-                var data = _PEQStack.Pop();
-                CMDSender.SendCMD_PEQSetting(Client(), data , MachineType, DeviceID);
-                _PEQStack.Clear();
+                if (_PEQStack.Count != 0)
+                {
+                    var data = _PEQStack.Pop();
+                    CMDSender.SendCMD_PEQSetting(Client(), data , MachineType, DeviceID);
+                    _PEQStack.Clear();
+                }
             }
-            if (_COMPStack.Count != 0)
+            lock (_COMPStack)
             {
-                var data = _COMPStack.Pop();
-                CMDSender.SendCMD_CompressorSetting(Client(), data, MachineType, DeviceID);
-                _COMPStack.Clear();
+                if (_COMPStack.Count != 0)
+                {
+                    var data = _COMPStack.Pop();
+                    CMDSender.SendCMD_CompressorSetting(Client(), data, MachineType, DeviceID);
+                    _COMPStack.Clear();
+                }
             }
         }
 
@@ -134,7 +140,7 @@ namespace DCS_100.MyDatas
             data[3] = limitEdit.limit_threshold;
             data[4] = limitEdit.limit_ratio;
             data[5] = limitEdit.limit_gain;
-            _COMPStack.Push(data);
+            lock (_COMPStack) _COMPStack.Push(data);
         }
 
 
@@ -164,7 +170,7 @@ namespace DCS_100.MyDatas
             gain_data[2] = (byte)M_ChanelEdit.m_eqEdit[index].eq_gainindex;
             gain_data[3] = (byte)M_ChanelEdit.m_eqEdit[index].eq_freqindex;
             gain_data[4] = M_ChanelEdit.m_eqEdit[index].eq_qfactorindex;
-            _PEQStack.Push(gain_data);
+            lock (_PEQStack) _PEQStack.Push(gain_data);
         }
 
         public void SendCMD_PEQRecall(byte[] data)

@@ -447,7 +447,8 @@ namespace DCS_100.ViewModel
         {
             Debug.WriteLine("Setting" + CameraSetting[0] + CameraSetting[1] + CameraSetting[2] + CameraSetting[3] + CameraSetting[4]);
             // While a protocol change is pending, the next call is consumed without sending and
-            // clears the flag. The very first call always sends, whatever the flag.
+            // clears the flag. The very first call always sends, whatever the flag, and a send
+            // clears the flag too, since it carries the change.
             if (_CanNotSend && !_IsFirstSetting)
             {
                 _CanNotSend = false;
@@ -456,6 +457,7 @@ namespace DCS_100.ViewModel
             }
             MainData.DCS100data.Sendcmd_CameraControl(CameraSetting);
             _IsFirstSetting = false;
+            _CanNotSend = false;
         }
 
         void StopMove()

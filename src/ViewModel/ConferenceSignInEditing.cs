@@ -415,8 +415,9 @@ namespace DCS_100.ViewModel
         private void SignInEndExecute()
         {
             // The actual end (stop slogan, totals, timer stop) happens in EndSignIn, which this
-            // class registered for this message.
+            // class registered for this message. As at start, the devices are told too.
             ViewModelCommunication.MyMessager.Notify(ViewModelCommunication.EndSignIn);
+            MainData.DCS100data.SendCMD_SignIn(false);
             CanStop = false;
             Yulan_btn_show = true;
         }

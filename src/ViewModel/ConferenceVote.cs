@@ -270,8 +270,10 @@ namespace DCS_100.ViewModel
         /// </summary>
         private void VoteEndExecute()
         {
-            // Ending here changes only CanStop. The counts are refreshed by EndVote when that
-            // message arrives.
+            // Mirrors start: broadcast EndVote, which refreshes the counts here, then stop the
+            // vote on the devices, then clear CanStop.
+            MyMessager.Notify(ViewModelCommunication.EndVote);
+            MainData.DCS100data.Sendcmd_VoteControl(true);
             CanStop = false;
         }
         #endregion

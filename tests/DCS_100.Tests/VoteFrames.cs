@@ -21,5 +21,20 @@ namespace DCS_100.Tests
                 Assert.Equal(new byte[] { 0x4D, 1 }, frame[10..12]);
             }
         }
+
+        [Fact]
+        public void VotePageEndStopsTheVoteOnTheDevices()
+        {
+            using (DeviceLink link = new DeviceLink())
+            {
+                ViewModel.ConferenceVote vote = new ViewModel.ConferenceVote();
+                ConferenceData.AgreeCount = 3;
+                vote.EndCommand.Execute(null);
+                Assert.Equal(3, vote.AgreeCount);
+                Assert.Equal(new byte[] { 0x04, 1 }, link.ReadFrame()[10..12]);
+                Assert.Equal(new byte[] { 0x4D, 1 }, link.ReadFrame()[10..12]);
+                Assert.False(vote.CanStop);
+            }
+        }
     }
 }
