@@ -437,7 +437,7 @@ namespace DCS_100.MinorPage
             {
                 
                 End=true;
-                SignInStart = true;
+                SignInStart = false;
                 SloganString = ConferenceData.SignInStopSlogan;
                 AttendanceCount = ConferenceData.ConferenceAttendanceCount;
                 MemberSumCount = ConferenceData.ConferenceAllMemberCount;
@@ -575,11 +575,12 @@ namespace DCS_100.MinorPage
         }
         /// <summary>
         /// InvalidateRequerySuggested makes WPF re-query CanExecute, so command-bound controls
-        /// reflect the ended round.
+        /// reflect the ended round. The command manager is per thread, so it is raised on the UI
+        /// thread even when a timer thread ends the round.
         /// </summary>
         public void EndTiming()
         {
-            CommandManager.InvalidateRequerySuggested();
+            Application.Current.Dispatcher.BeginInvoke(new Action(CommandManager.InvalidateRequerySuggested));
             End = true;
             if (_Timer.Enabled)
             {
@@ -594,10 +595,12 @@ namespace DCS_100.MinorPage
         /// <summary>
         /// Reapplies localized vote text after a language change. The first branch wins when no
         /// vote is running and nothing has ended. It checks ConferenceData.DuringVoting, not this
-        /// view model's DuringVoting.
+        /// view model's DuringVoting. During or after a sign-in round the texts are left alone.
         /// </summary>
         public void ChangeSlogan()
         {
+            if (DuringSigningIn)
+                return;
             if (!ConferenceData.DuringVoting && !End)
             {
                 SloganString = LocalizationManager.GetString("vote_prepare_S");

@@ -437,6 +437,7 @@ namespace DCS_100.MyDatas
                         bitmap.Save(mstream, ImageFormat.Bmp);
                         listOfByteArray.Add(mstream.ToArray());
                     }
+                    bitmap.Dispose();
                 }
 
                 //驗證名稱是否於Dictionary中
@@ -483,6 +484,7 @@ namespace DCS_100.MyDatas
                             bitmap.Save(mstream, ImageFormat.Bmp);
                             listOfByteArray.Add(mstream.ToArray());
                         }
+                        bitmap.Dispose();
                     }
                     ThumbnailsDictionary.Add(fileData.Key, listOfByteArray);
                 }

@@ -654,7 +654,7 @@ namespace DCS_100.ViewModel
             RestOfTimeString = new DateTime(_SettingSecond * _DateTimeRate).ToString("mm:ss");
             VoteSeries.Clear();
         }
-        private bool show;
+        private volatile bool show;
         private void NoVoterExecute()
         {
             SloganString = LocalizationManager.GetString("vote_NV");
@@ -672,14 +672,14 @@ namespace DCS_100.ViewModel
             CanStart = false;
             CanStop = false;
             // MessageBox.Show blocks until closed, so it runs in a task and this method goes on to
-            // send the control command. The show flag limits the box to once per vote; the start
-            // methods clear it.
+            // send the control command. The show flag limits the box to once per vote and is set
+            // before the box opens; the start methods clear it.
             Task.Factory.StartNew(() =>
             {
                 if (!show)
                 {
-                    System.Windows.MessageBox.Show(LocalizationManager.GetString("vote_NV_MSG"), LocalizationManager.GetString("vote_NV"));
                     show = true;
+                    System.Windows.MessageBox.Show(LocalizationManager.GetString("vote_NV_MSG"), LocalizationManager.GetString("vote_NV"));
                 }
             });
             MainData.DCS100data.Sendcmd_VoteControl(true);
@@ -789,6 +789,7 @@ namespace DCS_100.ViewModel
 
         private void StartVoteExecute(int obj)
         {
+            show = false;
             ConferenceData.DuringVoting = true;
             // Stopping before _SettingSecond is reset keeps the earlier countdown from ticking
             // while the new time is set.

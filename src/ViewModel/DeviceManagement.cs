@@ -192,12 +192,16 @@ namespace DCS_100.ViewModel
             Application.Current.Dispatcher.Invoke(() =>
             {
                 SystemModel systemModel = SystemModel.GetInstance();
-                // Keeps only the first entry and drops the rest, because the members are rebuilt
-                // below from OnlineMembers on every acknowledgement. An empty list skips the loop.
+                // Keeps only the first entry, the router that sorting puts first, and drops the
+                // rest, because the members are rebuilt below from OnlineMembers on every
+                // acknowledgement. With no router found yet, the first entry is a member and goes
+                // too. An empty list skips the loop.
                 while (_TempDeviceList.Count > 1)
                 {
                     _TempDeviceList.RemoveAt(1);
                 }
+                if (_TempDeviceList.Count == 1 && !_TempDeviceList[0].IsRouter)
+                    _TempDeviceList.Clear();
 
                 string meetingMachineName = LocalizationManager.GetString("Chairmanmachine"), submachineName = LocalizationManager.GetString("Attendancemachine");
                 foreach (int id in DeviceData.OnlineMembers)
