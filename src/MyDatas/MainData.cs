@@ -117,31 +117,36 @@ namespace DCS_100.MyDatas
         /// Throttles EQ and volume traffic so each 80 ms tick sends at most one frame. Pop takes
         /// the newest request and Clear drops the older ones, so a fast slider sweep only sends its
         /// last position. When both stacks hold data, the EQ frame goes first and the volume frame
-        /// waits for the next tick. Each stack is locked while it is read and while it is pushed,
-        /// so a push waits for the tick and is never cleared unsent.
+        /// waits for the next tick. The newest entry is taken and the stack cleared under the lock
+        /// its pushes take, and sent after it, so a push made during the send waits for the next
+        /// tick instead of being cleared unsent.
         /// </summary>
         private void SendTimer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
         {
             SendReady = true;
 
-            lock (_EQStack)
+            if (SendReady && _EQStack.Count != 0)
             {
-                if (SendReady && _EQStack.Count != 0)
+                byte[] eqValue;
+                lock (_EQStack)
                 {
-                    CMDSender.SendCMD_EQAdjust(Client(), _EQStack.Pop(),devProvision);
-                    SendReady = false;
+                    eqValue = _EQStack.Pop();
                     _EQStack.Clear();
                 }
+                CMDSender.SendCMD_EQAdjust(Client(), eqValue,devProvision);
+                SendReady = false;
             }
 
-            lock (_VolumnStack)
+            if (SendReady && _VolumnStack.Count != 0)
             {
-                if (SendReady && _VolumnStack.Count != 0)
+                byte[] volume;
+                lock (_VolumnStack)
                 {
-                    CMDSender.SendCMD_VolumeChange(Client(), _VolumnStack.Pop());
-                    SendReady = false;
+                    volume = _VolumnStack.Pop();
                     _VolumnStack.Clear();
                 }
+                CMDSender.SendCMD_VolumeChange(Client(), volume);
+                SendReady = false;
             }
         }
         /// <summary>

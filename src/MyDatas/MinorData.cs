@@ -43,23 +43,27 @@ namespace DCS_100.MyDatas
         }
         private void SendTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
-            lock (_PEQStack)
+            // Taken and cleared under the lock the pushes take, and sent after it, so a change
+            // pushed during the send goes out on the next tick.
+            if (_PEQStack.Count != 0)
             {
-                if (_PEQStack.Count != 0)
+                byte[] data;
+                lock (_PEQStack)
                 {
-                    var data = _PEQStack.Pop();
-                    CMDSender.SendCMD_PEQSetting(Client(), data , MachineType, DeviceID);
+                    data = _PEQStack.Pop();
                     _PEQStack.Clear();
                 }
+                CMDSender.SendCMD_PEQSetting(Client(), data , MachineType, DeviceID);
             }
-            lock (_COMPStack)
+            if (_COMPStack.Count != 0)
             {
-                if (_COMPStack.Count != 0)
+                byte[] data;
+                lock (_COMPStack)
                 {
-                    var data = _COMPStack.Pop();
-                    CMDSender.SendCMD_CompressorSetting(Client(), data, MachineType, DeviceID);
+                    data = _COMPStack.Pop();
                     _COMPStack.Clear();
                 }
+                CMDSender.SendCMD_CompressorSetting(Client(), data, MachineType, DeviceID);
             }
         }
 

@@ -415,9 +415,9 @@ namespace DCS_100.ViewModel
         private void SignInEndExecute()
         {
             // The actual end (stop slogan, totals, timer stop) happens in EndSignIn, which this
-            // class registered for this message. As at start, the devices are told too.
+            // class registered for this message. The progress window's handler for it sends the
+            // stop to the units while its round runs.
             ViewModelCommunication.MyMessager.Notify(ViewModelCommunication.EndSignIn);
-            MainData.DCS100data.SendCMD_SignIn(false);
             CanStop = false;
             Yulan_btn_show = true;
         }

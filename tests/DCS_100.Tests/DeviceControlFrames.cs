@@ -1,3 +1,5 @@
+using System;
+using System.Diagnostics;
 using System.Threading;
 using CommLibrary;
 using DCS_100.Model;
@@ -18,6 +20,39 @@ namespace DCS_100.Tests
         {
             Assert.Equal(length, frame.Length);
             Assert.Equal(new byte[] { (byte)(length / 100), (byte)(length % 100), (byte)(machine >> 8), (byte)machine, (byte)(device >> 8), (byte)device, 0, command }, frame[3..11]);
+        }
+
+        /// <summary>
+        /// Runs an action once, on the thread that writes the first debug line starting with the
+        /// given text: the line a send method writes after its frame has gone out.
+        /// </summary>
+        private sealed class OnDebugLine : TraceListener
+        {
+            private readonly string start;
+            private Action action;
+
+            public OnDebugLine(string start, Action action)
+            {
+                this.start = start;
+                this.action = action;
+                Trace.Listeners.Add(this);
+            }
+
+            public override void Write(string message)
+            {
+            }
+
+            public override void WriteLine(string message)
+            {
+                if (message.StartsWith(start))
+                    Interlocked.Exchange(ref action, null)?.Invoke();
+            }
+
+            protected override void Dispose(bool disposing)
+            {
+                Trace.Listeners.Remove(this);
+                base.Dispose(disposing);
+            }
         }
 
         private static void Connected(bool up)
@@ -92,6 +127,14 @@ namespace DCS_100.Tests
                     Assert.Equal(new byte[] { 12, 25 }, frame[11..13]);
                     // the older pair is dropped: later ticks send nothing
                     link.AssertNothingSent();
+
+                    // a pair queued while a frame is going out is kept for the next tick
+                    using (new OnDebugLine("send volume change", () => MainData.DCS100data.Sendcmd_volumechange(3, 4)))
+                    {
+                        MainData.DCS100data.Sendcmd_volumechange(5, 6);
+                        Assert.Equal(new byte[] { 5, 6 }, link.ReadFrame()[11..13]);
+                        Assert.Equal(new byte[] { 3, 4 }, link.ReadFrame()[11..13]);
+                    }
                 }
                 finally
                 {
@@ -118,12 +161,9 @@ namespace DCS_100.Tests
                     // slot 1, filter 0, frequency 0, Q 35, gain 36 - 12, not bypassed
                     Assert.Equal(new byte[] { 1, 0, 0, 0, 35, 24, 0 }, frame[11..18]);
 
-                    // the tick that sent the last frame clears the queue after sending; let it finish
-                    Thread.Sleep(100);
                     MainData.DCS100data.Sendcmd_EQAdjust(9);
                     Assert.Equal(new byte[] { 0, 0, 3, 0 }, link.ReadFrame()[11..15]);
 
-                    Thread.Sleep(100);
                     MainData.DCS100data.Sendcmd_EQAdjust(3);
                     Assert.Equal(new byte[] { 5, 0, 1, 35 }, link.ReadFrame()[11..15]);
                 }
