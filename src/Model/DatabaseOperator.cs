@@ -59,7 +59,7 @@ namespace DCS_100.Model
             {
                 Debug.WriteLine("database is exist");
 
-                if (MyFileOperator.IsFileInUse(_MyDatabaseName) == false)
+                if (MyFileOperator.IsFileAvailable(_MyDatabaseName) == false)
                 {
                     Debug.WriteLine("File is in used or has opened, you should close the file firstly!");
                     System.Environment.Exit(-1);
@@ -77,7 +77,7 @@ namespace DCS_100.Model
         //--------------
         private void ConnectDatabase()
         {
-            if (MyFileOperator.IsFileInUse(_MyDatabaseName) == true)
+            if (MyFileOperator.IsFileAvailable(_MyDatabaseName) == true)
             {
                 _MySQLiteConnection = new SQLiteConnection(string.Format(SQL.ConnectionCommand,_MyDatabaseName));
                 _MySQLiteConnection.Open();

@@ -18,7 +18,7 @@ namespace DCS_100.Model
         public static extern bool CloseHandle(IntPtr hObject);
 
 
-        public static bool IsFileInUse(string filePath)
+        public static bool IsFileAvailable(string filePath)
         {
             if (string.IsNullOrWhiteSpace(filePath))
             { return false; }

@@ -144,7 +144,7 @@ namespace DCS_100.Model
 
           
 
-            if (MyFileOperator.IsFileInUse(path))
+            if (MyFileOperator.IsFileAvailable(path))
             {
                 if ((PPTOperator == null || !PPTOperator.HasInitialPPT) && SlidesOperator.CanUsePowerPointCom)
                 {

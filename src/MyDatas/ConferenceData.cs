@@ -362,9 +362,9 @@ namespace DCS_100.MyDatas
             }
             string filePath;
             // Polls every 500 ms until the edited deck's path is known and
-            // MyFileOperator.IsFileInUse returns true. Only then does it stop, rebuild that deck's
+            // MyFileOperator.IsFileAvailable returns true. Only then does it stop, rebuild that deck's
             // thumbnails and raise FinishEdit on the UI thread.
-            if (SlidesFileDictionary.TryGetValue(EditedSlidesName, out filePath) && MyFileOperator.IsFileInUse(filePath))
+            if (SlidesFileDictionary.TryGetValue(EditedSlidesName, out filePath) && MyFileOperator.IsFileAvailable(filePath))
             {
                 //停止更新（使用中）
                 _UpdateThumbnailTimer.Stop();
@@ -416,9 +416,9 @@ namespace DCS_100.MyDatas
             if (string.IsNullOrWhiteSpace(PresentConferenceName))
                 return null;
 
-            // Thumbnails are built only when MyFileOperator.IsFileInUse returns true; otherwise
+            // Thumbnails are built only when MyFileOperator.IsFileAvailable returns true; otherwise
             // the dictionary is returned unchanged.
-            if (MyFileOperator.IsFileInUse(filePath))
+            if (MyFileOperator.IsFileAvailable(filePath))
             {   //檔案是可以被使用的，使用LoadFromfile()
                 Presentation pesentation = new Presentation();
                 //讀取簡報檔
@@ -468,7 +468,7 @@ namespace DCS_100.MyDatas
             foreach (var fileData in SlidesFileDictionary)
             {
                 //確定檔案存在
-                if (MyFileOperator.IsFileInUse(fileData.Value))
+                if (MyFileOperator.IsFileAvailable(fileData.Value))
                 {   //檔案是可以被使用的
                     Presentation pesentation = new Presentation();
                     //讀取簡報檔
@@ -508,7 +508,7 @@ namespace DCS_100.MyDatas
                 // The name split on '.' becomes the stored Key, and ReadSlides uses it to rebuild
                 // the file name.
                 string[] temp = i.Split('.');
-                if (MyFileOperator.IsFileInUse(filePath))
+                if (MyFileOperator.IsFileAvailable(filePath))
                 {
                     Presentation pesentation = new Presentation();
                     //讀取簡報檔

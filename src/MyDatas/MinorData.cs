@@ -255,7 +255,7 @@ namespace DCS_100.MyDatas
         public void LoadPEQ()
         {
             string path = MyDirectoryOperator.OpenFileDialog("eqbin", "SecondaryPEQ");
-            if (MyFileOperator.IsFileInUse(path))
+            if (MyFileOperator.IsFileAvailable(path))
             {
                 var eQPAs = (VersionLib.Serializer.ReadBinFile(path)) as MyInformations.ChannelEdit;
                 int index = 0;
@@ -295,7 +295,7 @@ namespace DCS_100.MyDatas
         public void LoadCompressor()
         {
             string path = MyDirectoryOperator.OpenFileDialog("combin", "SecondaryCompressor");
-            if (MyFileOperator.IsFileInUse(path))
+            if (MyFileOperator.IsFileAvailable(path))
             {
                 var info = (VersionLib.Serializer.ReadBinFile(path)) as MyInformations.LimitEdit;
                 LimitEdit.limit_attack = info.Attack;

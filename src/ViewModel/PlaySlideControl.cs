@@ -109,7 +109,7 @@ namespace DCS_100.ViewModel
                     string filePath;
                     if (ConferenceData.SlidesFileDictionary.TryGetValue(SelectedSlide, out filePath))
                     {
-                        if (MyFileOperator.IsFileInUse(filePath))
+                        if (MyFileOperator.IsFileAvailable(filePath))
                         {
                             // The stored index is zero-based; adding 1 gives the page number, so
                             // index 2 plays page 3.
@@ -226,10 +226,10 @@ namespace DCS_100.ViewModel
             string filePath;
             if (ConferenceData.SlidesFileDictionary.TryGetValue(SelectedSlide, out filePath))
             {
-                if (MyFileOperator.IsFileInUse(filePath))
+                if (MyFileOperator.IsFileAvailable(filePath))
                 {
                     // PlayPPT is broadcast before playback starts, and only when the path is known
-                    // and IsFileInUse returns true.
+                    // and IsFileAvailable returns true.
                     MyMessager.Notify(ViewModelCommunication.PlayPPT);
 
                     SystemModel.GetInstance().PlaySlide(filePath, _SlidesIndexDictionary[SelectedSlide] + 1);
