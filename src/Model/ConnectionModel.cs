@@ -1205,13 +1205,13 @@ namespace DCS_100.Model
                     {
                         int from = (Package[7] * 256 + Package[8]);
                         string deviceAddr = from.ToString("x4").ToUpper() + "7B";
-                        List<byte> hhh = new List<byte>();
+                        List<byte> userNameData = new List<byte>();
                         for (int i = 0; i < Package[12] + 2 && 11 + i < Package.Count; ++i)
                         {
-                            hhh.Add(Package[11 + i]);
+                            userNameData.Add(Package[11 + i]);
                         }
 
-                        ViewModelCommunication.MyMessager.Notify(deviceAddr, hhh.ToArray());
+                        ViewModelCommunication.MyMessager.Notify(deviceAddr, userNameData.ToArray());
                     }
                     break;
                 case 126:
