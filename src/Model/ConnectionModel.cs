@@ -440,12 +440,12 @@ namespace DCS_100.Model
 
             switch (cmdType)
             {
-                case 111:
-                case 121:
-                case 122:
+                case FinalConst.CMD_Type_PEQLoad:
+                case FinalConst.CMD_Type_COMAllBypass:
+                case FinalConst.CMD_TypeRecordUser:
                     break;
 
-                case 3:
+                case FinalConst.CMD_Type_GetDevInfo:
                     {
                         // 记录连接的设备名
                         string deviceName = "";
@@ -506,7 +506,7 @@ namespace DCS_100.Model
                     break;
 
                 // 此处接收ACK
-                case 31:
+                case FinalConst.CMD_Type_ACK:
                     {
                         Debug.WriteLine("receive ack");
 
@@ -558,7 +558,7 @@ namespace DCS_100.Model
                     }
                     break;
 
-                case 96:
+                case FinalConst.CMD_Type_ReCall:
                     {
                         // 获取设备当前的全部状态
                         MyDatas.MainData.DCS100data.FirmwareVersion = Package[Package.Count - 9];
@@ -696,21 +696,21 @@ namespace DCS_100.Model
                         }
                     }
                     break;
-                case 66:
+                case FinalConst.CMD_Type_VolumeChange:
                     if (!QuickConnect)
                     {
                         VolChangeFromDataEvent?.Invoke(Package[11], false);
                         VolChangeFromDataEvent?.Invoke(Package[12], true);
                     }
                     break;
-                case 86:
+                case FinalConst.CMD_Type_EQAllBypass:
                     if (!QuickConnect)
                     {
                         Boolean bypass = Package[12] == 1 ? false : true;
                         UpdateEQControlBypassEvent.Invoke(bypass);
                     }
                     break;
-                case 81:
+                case FinalConst.CMD_Type_DiscussChange:
                     if (!QuickConnect)
                     {
                         SetDiscussNumFromDataEvent?.Invoke(Package[11]);
@@ -726,7 +726,7 @@ namespace DCS_100.Model
                         ViewModelCommunication.MyMessager.Notify(ViewModelCommunication.PriorityChanged, Package[13] == 1);
                     }
                     break;
-                case 7:
+                case FinalConst.CMD_Type_TalkRequest:
                     if (!QuickConnect)
                     {
                         SetDiscussNumFromDataEvent?.Invoke(Package[11]);
@@ -743,7 +743,7 @@ namespace DCS_100.Model
                         ViewModelCommunication.MyMessager.Notify(ViewModelCommunication.PriorityChanged, Package[13] == 1);
                     }
                     break;
-                case 4:
+                case FinalConst.CMD_Type_Switch:
                     if (!QuickConnect)
                     {
                         CMDSender.PageIndex = Package[11];
@@ -763,7 +763,7 @@ namespace DCS_100.Model
                         }
                     }
                     break;
-                case 84:
+                case FinalConst.CMD_Type_EQAdjust:
                     {
                         if (!QuickConnect)
                         {
@@ -809,7 +809,7 @@ namespace DCS_100.Model
                         }
                     }
                     break;
-                case 5:
+                case FinalConst.CMD_Type_EQLoad:
                     if (!QuickConnect)
                     {
                         for (int i = 0; i < 8; ++i)
@@ -842,7 +842,7 @@ namespace DCS_100.Model
                         UpdateEQControlAllEvent?.Invoke();
                     }
                     break;
-                case 83:
+                case FinalConst.CMD_Type_Mp3Status:
                     if (!QuickConnect)
                     {
                         SetUSBStatusFromDataEvent?.Invoke(Package[11] == 1);
@@ -878,7 +878,7 @@ namespace DCS_100.Model
                         SetMusicControlFromDataEvent?.Invoke(Package[14]);
                     }
                     break;
-                case 77:
+                case FinalConst.CMD_Type_VoteControl:
                     if (!QuickConnect)
                     {
                         VoteStop = Package[11] == 1 ? true : false;
@@ -923,7 +923,7 @@ namespace DCS_100.Model
                         
                     }
                     break;
-                case 8:
+                case FinalConst.CMD_Type_Record:
                     if (!QuickConnect)
                     {
                         SetUSBStatusFromDataEvent?.Invoke(Package[11] == 1);
@@ -957,7 +957,7 @@ namespace DCS_100.Model
                         UIDataBinding.RecordTime = new DateTime((tempTime) * 10000000L).ToString("mm:ss");
                     }
                     break;
-                case 10:
+                case FinalConst.CMD_Type_USB_SD_Status:
                     if (!QuickConnect)
                     {
                         SetUSBStatusFromDataEvent?.Invoke(Package[11] == 1);
@@ -975,23 +975,23 @@ namespace DCS_100.Model
                         }
                     }
                     break;
-                case 9:
+                case FinalConst.CMD_Type_Repeat:
                     if (!QuickConnect)
                     {
                         SetMusicRepeatFromDataEvent?.Invoke(Package[11]);
                     }
                     break;
-                case 73:
+                case FinalConst.CMD_Type_FBCFixlters:
                     if (!QuickConnect)
                     {
-                        string UUIDString = 73.ToString("x2") + "-";
+                        string UUIDString = FinalConst.CMD_Type_FBCFixlters.ToString("x2") + "-";
                         UUIDString += Package[11].ToString();
                     }
                     break;
-                case 70:
+                case FinalConst.CMD_Type_FBCSet:
                     if (!QuickConnect)
                     {
-                        string SNString = 70.ToString("x2") + "-";
+                        string SNString = FinalConst.CMD_Type_FBCSet.ToString("x2") + "-";
                         for (int i = 0; i < 4; i++)
                         {
                             SNString += Package[12 + i].ToString("x2");
@@ -1001,13 +1001,13 @@ namespace DCS_100.Model
                         }
                     }
                     break;
-                case 72:
+                case FinalConst.CMD_Type_FBCBypass:
                     if (!QuickConnect)
                     {
                         SetFBCBypassFromDataEvent?.Invoke(Package[11]);
                     }
                     break;
-                case 11:
+                case FinalConst.CMD_Type_Lock:
                     {
                         if (Package[11] == 4)
                         {
@@ -1033,7 +1033,7 @@ namespace DCS_100.Model
                         }
                     }
                     break;
-                case 16:
+                case FinalConst.CMD_Type_LockBtnClick:
                     Debug.WriteLine("123211233211233211232123212321232");
                     if (Package[11] == 1)
                     {
@@ -1044,7 +1044,7 @@ namespace DCS_100.Model
                         ViewModelCommunication.MyMessager.Notify("SYSUNLOCK");
                     }
                     break;
-                case 19:
+                case FinalConst.CMD_Type_ForbinSingleToTalk:
                     {
                         int silentCnt = Package[11];
                         DeviceData.SilentMembers.Clear();
@@ -1055,7 +1055,7 @@ namespace DCS_100.Model
                         ViewModelCommunication.MyMessager.Notify(ViewModelCommunication.NewMembersState);
                     }
                     break;
-                case 115:
+                case FinalConst.CMD_Type_PEQFlat:
                     {
                         // 获取PEQ数据
                         MyDatas.MinorData.SecondaryDeviceData.M_ChanelEdit.eqAll_bypas = (Byte)Package[11];
@@ -1072,7 +1072,7 @@ namespace DCS_100.Model
                         UpdatePEQControlAllEvent?.Invoke();
                     }
                     break;
-                case 113:
+                case FinalConst.CMD_Type_PEQRecall:
                     // WIRE SPEAK EQ ALL
                     {
                         MyDatas.MinorData.SecondaryDeviceData.M_ChanelEdit.eqAll_bypas = (Byte)Package[11];
@@ -1090,7 +1090,7 @@ namespace DCS_100.Model
                         UpdatePEQControlAllEvent?.Invoke();
                     }
                     break;
-                case 109:
+                case FinalConst.CMD_Type_PEQSetting:
                     // WIRE SPEAK EQ BAND
                     {
                         int band = Package[12];
@@ -1106,14 +1106,14 @@ namespace DCS_100.Model
                         UpdatePEQControlSingleEvent?.Invoke(band);
                     }
                     break;
-                case 119:
+                case FinalConst.CMD_Type_PEQBypass:
                     // WIRE SPEAK EQ BYPASS
                     {
                         MyDatas.MinorData.SecondaryDeviceData.M_ChanelEdit.eqAll_bypas = (Byte)Package[11];
                         ViewModelCommunication.MyMessager.Notify(ViewModelCommunication.ReceiveNewPEQValue);
                     }
                     break;
-                case 112:
+                case FinalConst.CMD_Type_COMLoad:
                     {
                         // 获取Limit数据
                         int m = 11;
@@ -1127,7 +1127,7 @@ namespace DCS_100.Model
                         UpdateCompressorEvent?.Invoke(MyDatas.MinorData.SecondaryDeviceData.LimitEdit);
                     }
                     break;
-                case 110:
+                case FinalConst.CMD_Type_CompressorSetting:
                     // WIRE SPEAK LIMIT ALL
                     {
                         int m = 11;
@@ -1140,7 +1140,7 @@ namespace DCS_100.Model
                         UpdateCompressorEvent?.Invoke(MyDatas.MinorData.SecondaryDeviceData.LimitEdit);
                     }
                     break;
-                case 114:
+                case FinalConst.CMD_Type_COMRecall:
                     // WIRE SPEAK LIMIT DETAIL
                     {
                         int m = 11;
@@ -1154,7 +1154,7 @@ namespace DCS_100.Model
                         UpdateCompressorEvent?.Invoke(MyDatas.MinorData.SecondaryDeviceData.LimitEdit);
                     }
                     break;
-                case 117:
+                case FinalConst.CMD_Type_SignIn:
                     SignInMembersNumber = (Package.Count - 14) / 2;
                     DeviceData.SignInMembers.Clear();
                     for (int i = 0; i < SignInMembersNumber; ++i)
@@ -1175,7 +1175,7 @@ namespace DCS_100.Model
                         }
                     }));
                     break;
-                case 25:
+                case FinalConst.CMD_Type_PIZPresetStatusUpdate:
                     Camera1Preset = new int[32];
                     Camera2Preset = new int[32];
                     Camera3Preset = new int[32];
@@ -1197,11 +1197,11 @@ namespace DCS_100.Model
                     ViewModelCommunication.MyMessager.Notify(ViewModelCommunication.CameraPreset);
 
                     break;
-                case 69:
+                case FinalConst.CMD_Type_MinorDeviceVolume:
                     DeviceData.MinorDeiceVolumeValue = Package[11];
                     ViewModelCommunication.MyMessager.Notify(ViewModelCommunication.NewMinorVolume);
                     break;
-                case 123:
+                case FinalConst.CMD_Type_SaveUserName:
                     {
                         int from = (Package[7] * 256 + Package[8]);
                         string deviceAddr = from.ToString("x4").ToUpper() + "7B";
@@ -1214,7 +1214,7 @@ namespace DCS_100.Model
                         ViewModelCommunication.MyMessager.Notify(deviceAddr, userNameData.ToArray());
                     }
                     break;
-                case 126:
+                case FinalConst.CMD_Type_FIFO:
                     ViewModelCommunication.MyMessager.Notify("0x7e", Package[12]);
                     break;
                 default:
