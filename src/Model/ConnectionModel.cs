@@ -600,7 +600,7 @@ namespace DCS_100.Model
 
                         SetRecordFromDataEvent?.Invoke(Package[23]);
                         int recordTime = Package[24] * 100 + Package[25];
-                        UIDataBinding.RecordTime = new DateTime(recordTime * 10000000L).ToString("mm:ss");
+                        UIDataBinding.RecordTime = new DateTime(recordTime * FinalConst.TransformParam_Datetime).ToString("mm:ss");
 
                         SetDiscussNumFromDataEvent?.Invoke(Package[28]);
 
@@ -954,7 +954,7 @@ namespace DCS_100.Model
                         SetRecordFromDataEvent?.Invoke(Package[14]);
 
                         int tempTime = Package[15] * 100 + Package[16];
-                        UIDataBinding.RecordTime = new DateTime((tempTime) * 10000000L).ToString("mm:ss");
+                        UIDataBinding.RecordTime = new DateTime((tempTime) * FinalConst.TransformParam_Datetime).ToString("mm:ss");
                     }
                     break;
                 case FinalConst.CMD_Type_USB_SD_Status:
