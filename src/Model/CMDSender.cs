@@ -343,7 +343,7 @@ namespace DCS_100.Model
             // Five serial bytes go to Length-7 through Length-3. In a 22-byte frame that is
             // indexes 15 to 19, just before the checksum at 20. pDevSNONumber must have at least
             // five bytes or Array.Copy throws.
-            Array.Copy((Array)dev.pDevSNONumber, 0, (Array)mstr, mstr.Length - 7, 5);
+            Array.Copy(dev.pDevSNONumber, 0, mstr, mstr.Length - 7, 5);
             Cal_checkSum_SendData(mclient, mstr, buffLength);
             Debug.WriteLine("send talk request");
         }
@@ -421,7 +421,7 @@ namespace DCS_100.Model
             mstr = msend.getPackage_withoutDataArray();
             mstr[11] = (byte)reset;
             // In this 20-byte frame the serial takes indexes 13 to 17 and the checksum goes at 18.
-            Array.Copy((Array)dev.pDevSNONumber, 0, (Array)mstr, mstr.Length - 7, 5);
+            Array.Copy(dev.pDevSNONumber, 0, mstr, mstr.Length - 7, 5);
             Cal_checkSum_SendData(mclient, mstr, buffLength);
             Debug.WriteLine("send eqflat" + DCS100_HOST_CMD.DeviceEQflatChange.ToString("x2") + "-" + buffLength);
 
@@ -445,7 +445,7 @@ namespace DCS_100.Model
             mstr = msend.getPackage_withDataArray(eqdata);
             // The serial is copied after the package is built, so it overwrites whatever eqdata
             // put in the five bytes starting at Length-7.
-            Array.Copy((Array)dev.pDevSNONumber, 0, (Array)mstr, mstr.Length - 7, 5);
+            Array.Copy(dev.pDevSNONumber, 0, mstr, mstr.Length - 7, 5);
             Cal_checkSum_SendData(mclient, mstr, buffLength);
             Debug.WriteLine("send eqadjust" + DCS100_HOST_CMD.EQadjust.ToString("x2") + "-" + buffLength);
         }
@@ -468,7 +468,7 @@ namespace DCS_100.Model
             mstr = msend.getPackage_withDataArray(eqdata);
             // In the 96-byte frame the serial lands at indexes 89 to 93 and the checksum at 94.
             // Any eqdata bytes in that range are overwritten.
-            Array.Copy((Array)dev.pDevSNONumber, 0, (Array)mstr, mstr.Length - 7, 5);
+            Array.Copy(dev.pDevSNONumber, 0, mstr, mstr.Length - 7, 5);
             Cal_checkSum_SendData(mclient, mstr, buffLength);
             Debug.WriteLine("send eqload" + DCS100_HOST_CMD.EQload.ToString("x2") + "-" + buffLength);
         }
@@ -923,7 +923,7 @@ namespace DCS_100.Model
         /// <param name="deviceID"></param>
         public static void SendCMD_COMPBypass(CommLibrary.Cilent mclient, byte[] data, byte machineType, int deviceID)
         {
-            SendCMD_PRIMARY(mclient, machineType, deviceID, 15, (byte)FinalConst.CMD_Type_COMBypass, "COMP Bypass send", data);
+            SendCMD_PRIMARY(mclient, machineType, deviceID, 15, FinalConst.CMD_Type_COMBypass, "COMP Bypass send", data);
         }
 
         /// <summary>

@@ -1058,7 +1058,7 @@ namespace DCS_100.Model
                 case FinalConst.CMD_Type_PEQFlat:
                     {
                         // 获取PEQ数据
-                        MyDatas.MinorData.SecondaryDeviceData.M_ChanelEdit.eqAll_bypas = (Byte)Package[11];
+                        MyDatas.MinorData.SecondaryDeviceData.M_ChanelEdit.eqAll_bypas = Package[11];
                         for (int i = 0; i < 4; ++i)
                         {
                             MyDatas.MinorData.SecondaryDeviceData.M_ChanelEdit.m_eqEdit[i].eq_gainindex = Package[12 + i];
@@ -1075,7 +1075,7 @@ namespace DCS_100.Model
                 case FinalConst.CMD_Type_PEQRecall:
                     // WIRE SPEAK EQ ALL
                     {
-                        MyDatas.MinorData.SecondaryDeviceData.M_ChanelEdit.eqAll_bypas = (Byte)Package[11];
+                        MyDatas.MinorData.SecondaryDeviceData.M_ChanelEdit.eqAll_bypas = Package[11];
                         for (int i = 0; i < 4; ++i)
                         {
                             MyDatas.MinorData.SecondaryDeviceData.M_ChanelEdit.m_eqEdit[i].eq_gainindex = Package[12 + i];
@@ -1085,7 +1085,7 @@ namespace DCS_100.Model
                         {
                             MyDatas.MinorData.SecondaryDeviceData.M_ChanelEdit.m_eqEdit[1 + i].eq_qfactorindex = Package[20 + i];
                         }
-                        MyDatas.MinorData.SecondaryDeviceData.AllPEQBypassOn = (Byte)Package[22];
+                        MyDatas.MinorData.SecondaryDeviceData.AllPEQBypassOn = Package[22];
                         ViewModelCommunication.MyMessager.Notify(ViewModelCommunication.ReceiveNewPEQValue);
                         UpdatePEQControlAllEvent?.Invoke();
                     }
@@ -1109,7 +1109,7 @@ namespace DCS_100.Model
                 case FinalConst.CMD_Type_PEQBypass:
                     // WIRE SPEAK EQ BYPASS
                     {
-                        MyDatas.MinorData.SecondaryDeviceData.M_ChanelEdit.eqAll_bypas = (Byte)Package[11];
+                        MyDatas.MinorData.SecondaryDeviceData.M_ChanelEdit.eqAll_bypas = Package[11];
                         ViewModelCommunication.MyMessager.Notify(ViewModelCommunication.ReceiveNewPEQValue);
                     }
                     break;
@@ -1117,12 +1117,12 @@ namespace DCS_100.Model
                     {
                         // 获取Limit数据
                         int m = 11;
-                        MyDatas.MinorData.SecondaryDeviceData.LimitEdit.limit_bypas = (Byte)Package[m++];
-                        MyDatas.MinorData.SecondaryDeviceData.LimitEdit.limit_attack = (Byte)Package[m++];
-                        MyDatas.MinorData.SecondaryDeviceData.LimitEdit.limit_release = (Byte)Package[m++];
-                        MyDatas.MinorData.SecondaryDeviceData.LimitEdit.limit_threshold = (Byte)Package[m++];
-                        MyDatas.MinorData.SecondaryDeviceData.LimitEdit.limit_ratio = (Byte)Package[m++];
-                        MyDatas.MinorData.SecondaryDeviceData.LimitEdit.limit_gain = (Byte)Package[m++];
+                        MyDatas.MinorData.SecondaryDeviceData.LimitEdit.limit_bypas = Package[m++];
+                        MyDatas.MinorData.SecondaryDeviceData.LimitEdit.limit_attack = Package[m++];
+                        MyDatas.MinorData.SecondaryDeviceData.LimitEdit.limit_release = Package[m++];
+                        MyDatas.MinorData.SecondaryDeviceData.LimitEdit.limit_threshold = Package[m++];
+                        MyDatas.MinorData.SecondaryDeviceData.LimitEdit.limit_ratio = Package[m++];
+                        MyDatas.MinorData.SecondaryDeviceData.LimitEdit.limit_gain = Package[m++];
 
                         UpdateCompressorEvent?.Invoke(MyDatas.MinorData.SecondaryDeviceData.LimitEdit);
                     }
@@ -1131,12 +1131,12 @@ namespace DCS_100.Model
                     // WIRE SPEAK LIMIT ALL
                     {
                         int m = 11;
-                        MyDatas.MinorData.SecondaryDeviceData.LimitEdit.limit_bypas = (Byte)Package[m++];
-                        MyDatas.MinorData.SecondaryDeviceData.LimitEdit.limit_attack = (Byte)Package[m++];
-                        MyDatas.MinorData.SecondaryDeviceData.LimitEdit.limit_release = (Byte)Package[m++];
-                        MyDatas.MinorData.SecondaryDeviceData.LimitEdit.limit_threshold = (Byte)Package[m++];
-                        MyDatas.MinorData.SecondaryDeviceData.LimitEdit.limit_ratio = (Byte)Package[m++];
-                        MyDatas.MinorData.SecondaryDeviceData.LimitEdit.limit_gain = (Byte)Package[m++];
+                        MyDatas.MinorData.SecondaryDeviceData.LimitEdit.limit_bypas = Package[m++];
+                        MyDatas.MinorData.SecondaryDeviceData.LimitEdit.limit_attack = Package[m++];
+                        MyDatas.MinorData.SecondaryDeviceData.LimitEdit.limit_release = Package[m++];
+                        MyDatas.MinorData.SecondaryDeviceData.LimitEdit.limit_threshold = Package[m++];
+                        MyDatas.MinorData.SecondaryDeviceData.LimitEdit.limit_ratio = Package[m++];
+                        MyDatas.MinorData.SecondaryDeviceData.LimitEdit.limit_gain = Package[m++];
                         UpdateCompressorEvent?.Invoke(MyDatas.MinorData.SecondaryDeviceData.LimitEdit);
                     }
                     break;
@@ -1144,13 +1144,13 @@ namespace DCS_100.Model
                     // WIRE SPEAK LIMIT DETAIL
                     {
                         int m = 11;
-                        MyDatas.MinorData.SecondaryDeviceData.LimitEdit.limit_bypas = (Byte)Package[m++];
-                        MyDatas.MinorData.SecondaryDeviceData.LimitEdit.limit_attack = (Byte)Package[m++];
-                        MyDatas.MinorData.SecondaryDeviceData.LimitEdit.limit_release = (Byte)Package[m++];
-                        MyDatas.MinorData.SecondaryDeviceData.LimitEdit.limit_threshold = (Byte)Package[m++];
-                        MyDatas.MinorData.SecondaryDeviceData.LimitEdit.limit_ratio = (Byte)Package[m++];
-                        MyDatas.MinorData.SecondaryDeviceData.LimitEdit.limit_gain = (Byte)Package[m++];
-                        MyDatas.MinorData.SecondaryDeviceData.AllCOMPBypassOn = (Byte)Package[m++];
+                        MyDatas.MinorData.SecondaryDeviceData.LimitEdit.limit_bypas = Package[m++];
+                        MyDatas.MinorData.SecondaryDeviceData.LimitEdit.limit_attack = Package[m++];
+                        MyDatas.MinorData.SecondaryDeviceData.LimitEdit.limit_release = Package[m++];
+                        MyDatas.MinorData.SecondaryDeviceData.LimitEdit.limit_threshold = Package[m++];
+                        MyDatas.MinorData.SecondaryDeviceData.LimitEdit.limit_ratio = Package[m++];
+                        MyDatas.MinorData.SecondaryDeviceData.LimitEdit.limit_gain = Package[m++];
+                        MyDatas.MinorData.SecondaryDeviceData.AllCOMPBypassOn = Package[m++];
                         UpdateCompressorEvent?.Invoke(MyDatas.MinorData.SecondaryDeviceData.LimitEdit);
                     }
                     break;
