@@ -443,8 +443,7 @@ namespace DCS_100.Model
         {
             var fname = string.Format("{0}.bmp", name.ToString());
             _objSlideArray[0].Export(path + fname, "bmp", 1200, 900);
-            System.Drawing.Bitmap returnValue = new System.Drawing.Bitmap(path + fname);
-            return returnValue;
+            return new System.Drawing.Bitmap(path + fname);
         }
 
 

@@ -156,8 +156,7 @@ namespace DCS_100.Model
             float picHeight = pic.Height;
 
             Spire.Presentation.PictureShape picShape = pic.PictureFill.Picture;
-            System.Drawing.Image image = picShape.EmbedImage.Image;
-            return image;
+            return picShape.EmbedImage.Image;
         }
 
     }
