@@ -165,7 +165,7 @@ namespace DCS_100.Model
         /// <param name="mclient"></param>
         public static void SendCMD_ACK(CommLibrary.Cilent mclient)
         {
-            int buffLength = 15;
+            int buffLength = FinalConst.CMD_Len_Normal;
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.ACK)
             {
@@ -187,7 +187,7 @@ namespace DCS_100.Model
         /// <param name="mclient">信道实例</param>
         public static void SendCMD_GetDeviceName(CommLibrary.Cilent mclient)
         {
-            int buffLength = 15;
+            int buffLength = FinalConst.CMD_Len_Normal;
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.Name)
             {
@@ -214,7 +214,7 @@ namespace DCS_100.Model
         /// <param name="mclient"></param>
         public static void SendCMD_ReCall(Cilent mclient)
         {
-            int buffLength = 15;
+            int buffLength = FinalConst.CMD_Len_Normal;
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.SaveTopology)
             {
@@ -240,7 +240,7 @@ namespace DCS_100.Model
             // Returns without sending when the page already equals PageIndex. PageIndex is not
             // changed here, so it moves only through PageSwitch.
             if (switchnum == PageIndex) return;
-            int buffLength = 20;
+            int buffLength = FinalConst.CMD_Len_Switch;
             byte[] mstr = new byte[buffLength];
 
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.Switch)
@@ -265,7 +265,7 @@ namespace DCS_100.Model
         public static void SendCMD_VolumeChange(CommLibrary.Cilent mclient, byte[] data)
         {
             PageSwitch((byte)CMD_Type.VolumeChange);
-            int buffLength = 15;
+            int buffLength = FinalConst.CMD_Len_Normal;
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.DeviceVoiceChange)
             {
@@ -291,7 +291,7 @@ namespace DCS_100.Model
             // PageSwitch runs before the value is checked, so a rejected value can still switch
             // the host's page with no command following.
             PageSwitch((byte)CMD_Type.DiscussChange);
-            int buffLength = 15;
+            int buffLength = FinalConst.CMD_Len_Normal;
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.USBILChange)
             {
@@ -324,7 +324,7 @@ namespace DCS_100.Model
         public static void SendCMD_TalkRequest(CommLibrary.Cilent mclient, bool PriorityTalk, int TalkID, bool Request, CommLibrary.DeviceProvision dev)
         {
             PageSwitch((byte)CMD_Type.TalkRequest);
-            int buffLength = 22;
+            int buffLength = FinalConst.CMD_Len_TalkRequest;
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.TalkRequest)
             {
@@ -358,7 +358,7 @@ namespace DCS_100.Model
             bool isstop, CommLibrary.DeviceProvision dev)
         {
             PageSwitch((byte)CMD_Type.VoteControl);
-            int buffLength = 15;
+            int buffLength = FinalConst.CMD_Len_Normal;
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.VoteControl)
             {
@@ -386,7 +386,7 @@ namespace DCS_100.Model
         public static void SendCMD_EQAllBypass(CommLibrary.Cilent mclient, byte isbypass, CommLibrary.DeviceProvision dev)
         {
             PageSwitch((byte)CMD_Type.EQAllBypass);
-            int buffLength = 20;
+            int buffLength = FinalConst.CMD_Len_EQAllBypass;
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.EQAllBypass)
             {
@@ -410,7 +410,7 @@ namespace DCS_100.Model
         public static void SendCMD_EQFlat(CommLibrary.Cilent mclient, int reset, CommLibrary.DeviceProvision dev)
         {
             PageSwitch((byte)CMD_Type.EQFlat);
-            int buffLength = 20;
+            int buffLength = FinalConst.CMD_Len_EQFlat;
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.DeviceEQflatChange)
             {
@@ -434,7 +434,7 @@ namespace DCS_100.Model
         public static void SendCMD_EQAdjust(CommLibrary.Cilent mclient, byte[] eqdata, CommLibrary.DeviceProvision dev)
         {
             PageSwitch((byte)CMD_Type.EQAdjust);
-            int buffLength = 25;
+            int buffLength = FinalConst.CMD_Len_EQAdjust;
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.EQadjust)
             {
@@ -457,7 +457,7 @@ namespace DCS_100.Model
         public static void SendCMD_EQLoad(CommLibrary.Cilent mclient, byte[] eqdata, CommLibrary.DeviceProvision dev)
         {
             PageSwitch((byte)CMD_Type.EQLoad);
-            int buffLength = 96;
+            int buffLength = FinalConst.CMD_Len_EQLoad;
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.EQload)
             {
@@ -485,7 +485,7 @@ namespace DCS_100.Model
         public static void SendCMD_Mp3Control(CommLibrary.Cilent mclient, byte MusicCMD)
         {
             PageSwitch((byte)CMD_Type.MusicControl);
-            int buffLength = 15;
+            int buffLength = FinalConst.CMD_Len_Normal;
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.MP3Control)
             {
@@ -506,7 +506,7 @@ namespace DCS_100.Model
         public static void SendCMD_Repeat(CommLibrary.Cilent mclient, byte isRepeat)
         {
             PageSwitch((byte)CMD_Type.MusicRepeatControl);
-            int buffLength = 15;
+            int buffLength = FinalConst.CMD_Len_Normal;
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.MP3RepeatControl)
             {
@@ -527,7 +527,7 @@ namespace DCS_100.Model
         public static void SendCMD_Record(CommLibrary.Cilent mclient, byte isRecord)
         {
             PageSwitch((byte)CMD_Type.RecordControl);
-            int buffLength = 15;
+            int buffLength = FinalConst.CMD_Len_Normal;
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.MP3RecordControl)
             {
@@ -550,7 +550,7 @@ namespace DCS_100.Model
         public static void SendCMD_FBCAutoSet(CommLibrary.Cilent mclient, int MonitorVol, int SpeakerVol, int ID)
         {
             // No PageSwitch here, so the host stays on whatever page it was on.
-            int buffLength = 23;
+            int buffLength = FinalConst.CMD_Len_FBCSet;
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.AFBCSet)
             {
@@ -578,7 +578,7 @@ namespace DCS_100.Model
         public static void SendCMD_FBCBypass(CommLibrary.Cilent mclient, byte Bypass)
         {
             PageSwitch((byte)CMD_Type.FBC);
-            int buffLength = 21;
+            int buffLength = FinalConst.CMD_Len_FBCBypass;
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.AFBC)
             {
@@ -599,7 +599,7 @@ namespace DCS_100.Model
         public static void SendCMD_Lock(CommLibrary.Cilent mclient, byte[] Msg)
         {
             // No PageSwitch here; only SendCMD_LockBtnClick switches to the lock page.
-            int buffLength = 21;
+            int buffLength = FinalConst.CMD_Len_Lock;
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.PWMsg)
             {
@@ -625,7 +625,7 @@ namespace DCS_100.Model
         public static void SendCMD_LockBtnClick(CommLibrary.Cilent mclient)
         {
             PageSwitch((byte)CMD_Type.SoftwareLock);
-            int buffLength = 21;
+            int buffLength = FinalConst.CMD_Len_LockBtnClick;
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.PW)
             {
@@ -646,7 +646,7 @@ namespace DCS_100.Model
         public static void SendCMD_ForbidSingleToTalk(CommLibrary.Cilent mclient, int TalkID, bool isForbin)
         {
             PageSwitch((byte)CMD_Type.ForbinTolk);
-            int buffLength = 16;
+            int buffLength = FinalConst.CMD_Len_ForbinSingleToTalk;
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.DiscussAssistEnable)
             {
@@ -674,7 +674,7 @@ namespace DCS_100.Model
         {
             // Uses the ToHand1 key rather than ForbinTolk; both map to page 0.
             PageSwitch((byte)CMD_Type.ToHand1);
-            int buffLength = 15;
+            int buffLength = FinalConst.CMD_Len_ForbinAllToTalk;
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.DiscussAssistAllEnable)
             {
@@ -697,7 +697,7 @@ namespace DCS_100.Model
         public static void SendCMD_CameraControl(CommLibrary.Cilent mclient, byte[] cmd)
         {
             PageSwitch((byte)CMD_Type.CameraCmd);
-            int buffLength = 18;
+            int buffLength = FinalConst.CMD_Len_CameraControl;
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.CameraControl)
             {
@@ -718,7 +718,7 @@ namespace DCS_100.Model
         public static void SendCMD_PTZControl(CommLibrary.Cilent mclient, byte[] type)
         {
             PageSwitch((byte)CMD_Type.PTZControl);
-            int buffLength = 16;
+            int buffLength = FinalConst.CMD_Len_PTZControl;
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.PTZControl)
             {
@@ -739,7 +739,7 @@ namespace DCS_100.Model
         public static void SendCMD_PTZEditPreset(CommLibrary.Cilent mclient, byte[] type)
         {
             PageSwitch((byte)CMD_Type.PTZPreset);
-            int buffLength = 17;
+            int buffLength = FinalConst.CMD_Len_PTZEditPreset;
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.PTZPreset)
             {
@@ -760,7 +760,7 @@ namespace DCS_100.Model
         public static void SendCMD_PTZTrace(CommLibrary.Cilent mclient, byte[] type)
         {
             PageSwitch((byte)CMD_Type.GTrace);
-            int buffLength = 16;
+            int buffLength = FinalConst.CMD_Len_PTZTrace;
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.PTZTrace)
             {
@@ -784,7 +784,7 @@ namespace DCS_100.Model
         {
             // No PageSwitch. Machine and device come from the arguments instead of the fixed 0x0C
             // and 0x1000 used by the page-switching senders.
-            int buffLength = 19;
+            int buffLength = FinalConst.CMD_Len_CompressorSetting;
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.COMPSet)
             {
@@ -805,7 +805,7 @@ namespace DCS_100.Model
         /// <param name="deviceID"></param>
         public static void SendCMD_PEQSetting(CommLibrary.Cilent mclient, byte[] settings, byte machineType, int deviceID)
         {
-            int buffLength = 18;
+            int buffLength = FinalConst.CMD_Len_PEQSetting;
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.EQSet)
             {
@@ -827,7 +827,7 @@ namespace DCS_100.Model
         /// <param name="deviceID"></param>
         public static void SendCMD_PEQLoad(CommLibrary.Cilent mclient, byte[] data, byte machineType, int deviceID)
         {
-            SendCMD_PRIMARY(mclient, machineType, deviceID, 24, DCS100_HOST_CMD.EQLoad, "PEQLoad send", data);
+            SendCMD_PRIMARY(mclient, machineType, deviceID, FinalConst.CMD_Len_PEQLoad, DCS100_HOST_CMD.EQLoad, "PEQLoad send", data);
         }
 
         /// <summary>
@@ -839,7 +839,7 @@ namespace DCS_100.Model
         /// <param name="deviceID"></param>
         public static void SendCMD_PEQRecall(CommLibrary.Cilent mclient, byte[] data, byte machineType, int deviceID)
         {
-            SendCMD_PRIMARY(mclient, machineType, deviceID, 15, DCS100_HOST_CMD.EQRecall, "PEQ Recall send", data);
+            SendCMD_PRIMARY(mclient, machineType, deviceID, FinalConst.CMD_Len_PEQRecall, DCS100_HOST_CMD.EQRecall, "PEQ Recall send", data);
         }
 
         /// <summary>
@@ -851,7 +851,7 @@ namespace DCS_100.Model
         /// <param name="deviceID"></param>
         public static void SendCMD_PEQflat(CommLibrary.Cilent mclient, byte[] data, byte machineType, int deviceID)
         {
-            SendCMD_PRIMARY(mclient, machineType, deviceID, 15, DCS100_HOST_CMD.EQFlat, "PEQ Flat send", data);
+            SendCMD_PRIMARY(mclient, machineType, deviceID, FinalConst.CMD_Len_PEQFlat, DCS100_HOST_CMD.EQFlat, "PEQ Flat send", data);
         }
 
         /// <summary>
@@ -863,7 +863,7 @@ namespace DCS_100.Model
         /// <param name="deviceID"></param>
         public static void SendCMD_PEQBypass(CommLibrary.Cilent mclient, byte[] data, byte machineType, int deviceID)
         {
-            SendCMD_PRIMARY(mclient, machineType, deviceID, 15, DCS100_HOST_CMD.EQBypass, "PEQ Bypass send", data);
+            SendCMD_PRIMARY(mclient, machineType, deviceID, FinalConst.CMD_Len_PEQBypass, DCS100_HOST_CMD.EQBypass, "PEQ Bypass send", data);
         }
 
         /// <summary>
@@ -875,7 +875,7 @@ namespace DCS_100.Model
         /// <param name="deviceID"></param>
         public static void SendCMD_PEQAllBypass(CommLibrary.Cilent mclient, byte[] data, byte machineType, int deviceID)
         {
-            SendCMD_PRIMARY(mclient, 0xffff, 0, 15, DCS100_HOST_CMD.EQAllBypass, "PEQ AllBypass send", data);
+            SendCMD_PRIMARY(mclient, 0xffff, 0, FinalConst.CMD_Len_PEQAllBypass, DCS100_HOST_CMD.EQAllBypass, "PEQ AllBypass send", data);
         }
 
         /// <summary>
@@ -887,7 +887,7 @@ namespace DCS_100.Model
         /// <param name="deviceID"></param>
         public static void SendCMD_COMPLoad(CommLibrary.Cilent mclient, byte[] data, byte machineType, int deviceID)
         {
-            SendCMD_PRIMARY(mclient, machineType, deviceID, 19, DCS100_HOST_CMD.COMPLoad, "COMP Load send", data);
+            SendCMD_PRIMARY(mclient, machineType, deviceID, FinalConst.CMD_Len_COMLoad, DCS100_HOST_CMD.COMPLoad, "COMP Load send", data);
         }
 
         /// <summary>
@@ -899,7 +899,7 @@ namespace DCS_100.Model
         /// <param name="deviceID"></param>
         public static void SendCMD_COMPRecall(CommLibrary.Cilent mclient, byte[] data, byte machineType, int deviceID)
         {
-            SendCMD_PRIMARY(mclient, machineType, deviceID, 15, DCS100_HOST_CMD.COMPRecall, "COMP Recall send", data);
+            SendCMD_PRIMARY(mclient, machineType, deviceID, FinalConst.CMD_Len_COMRecall, DCS100_HOST_CMD.COMPRecall, "COMP Recall send", data);
         }
 
         /// <summary>
@@ -911,7 +911,7 @@ namespace DCS_100.Model
         /// <param name="deviceID"></param>
         public static void SendCMD_COMPFlat(CommLibrary.Cilent mclient, byte[] data, byte machineType, int deviceID)
         {
-            SendCMD_PRIMARY(mclient, machineType, deviceID, 15, DCS100_HOST_CMD.COMPFlat, "COMP Flat send", data);
+            SendCMD_PRIMARY(mclient, machineType, deviceID, FinalConst.CMD_Len_COMFlat, DCS100_HOST_CMD.COMPFlat, "COMP Flat send", data);
         }
 
         /// <summary>
@@ -923,7 +923,7 @@ namespace DCS_100.Model
         /// <param name="deviceID"></param>
         public static void SendCMD_COMPBypass(CommLibrary.Cilent mclient, byte[] data, byte machineType, int deviceID)
         {
-            SendCMD_PRIMARY(mclient, machineType, deviceID, 15, FinalConst.CMD_Type_COMBypass, "COMP Bypass send", data);
+            SendCMD_PRIMARY(mclient, machineType, deviceID, FinalConst.CMD_Len_COMBypass, FinalConst.CMD_Type_COMBypass, "COMP Bypass send", data);
         }
 
         /// <summary>
@@ -936,7 +936,7 @@ namespace DCS_100.Model
             // This is the only sender built on SendCMD_PRIMARY that switches the page, and it
             // switches to the COMP page.
             PageSwitch((byte)CMD_Type.COMP);
-            SendCMD_PRIMARY(mclient, 0xffff, 0, 15, DCS100_HOST_CMD.COMPOnline, "SignIn send", data);
+            SendCMD_PRIMARY(mclient, 0xffff, 0, FinalConst.CMD_Len_SignIn, DCS100_HOST_CMD.COMPOnline, "SignIn send", data);
         }
 
         /// <summary>
@@ -948,7 +948,7 @@ namespace DCS_100.Model
         /// <param name="deviceID"></param>
         public static void SendCMD_COMPAllBypass(CommLibrary.Cilent mclient, byte[] data, byte machineType, int deviceID)
         {
-            SendCMD_PRIMARY(mclient, 0xffff, 0, 15, DCS100_HOST_CMD.COMPAllBypass, "COMP All Bypass send", data);
+            SendCMD_PRIMARY(mclient, 0xffff, 0, FinalConst.CMD_Len_COMAllBypass, DCS100_HOST_CMD.COMPAllBypass, "COMP All Bypass send", data);
         }
 
         /// <summary>
@@ -977,7 +977,7 @@ namespace DCS_100.Model
         /// <param name="deviceID">设备ID</param>
         public static void SendCMD_MinorVolumn(CommLibrary.Cilent mclient, byte[] data, byte machineType, int deviceID)
         {
-            SendCMD_PRIMARY(mclient, machineType, deviceID, 14, DCS100_HOST_CMD.NameUpdate, "Minor Volumn", data);
+            SendCMD_PRIMARY(mclient, machineType, deviceID, FinalConst.CMD_Len_MinorDeviceVolume, DCS100_HOST_CMD.NameUpdate, "Minor Volumn", data);
         }
 
         /// <summary>
@@ -989,7 +989,7 @@ namespace DCS_100.Model
         public static void SendCMD_ReturnUserName(CommLibrary.Cilent mclient, int machineType, int deviceID)
         {
             // No data is passed, so the frame is built without a data part.
-            SendCMD_PRIMARY(mclient, machineType, deviceID, 15, DCS100_HOST_CMD.GetFIFO, "ReturnUserName");
+            SendCMD_PRIMARY(mclient, machineType, deviceID, FinalConst.CMD_Len_ReturnUserName, DCS100_HOST_CMD.GetFIFO, "ReturnUserName");
         }
 
         /// <summary>
@@ -1001,7 +1001,7 @@ namespace DCS_100.Model
         /// <param name="deviceID"></param>
         public static void SendCMD_FIFO(CommLibrary.Cilent mclient, int machineType, int deviceID,byte[] data)
         {
-            SendCMD_PRIMARY(mclient, machineType, deviceID, 15, DCS100_HOST_CMD.FIFOUpdate, "FIFO",data);
+            SendCMD_PRIMARY(mclient, machineType, deviceID, FinalConst.CMD_Len_FIFO, DCS100_HOST_CMD.FIFOUpdate, "FIFO",data);
         }
 
         /// <summary>
