@@ -170,7 +170,7 @@ namespace DCS_100.Model
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.ACK)
             {
                 ID_Machine = 65535,
-                Device_ID = 4096
+                Device_ID = FinalConst.Device_ID
             };
 
             // The array allocated above is replaced by the package. The checksum step is given
@@ -191,8 +191,8 @@ namespace DCS_100.Model
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.Name)
             {
-                ID_Machine = 0x0C,
-                Device_ID = 0x1000
+                ID_Machine = FinalConst.Machine_ID,
+                Device_ID = FinalConst.Device_ID
             };
 
             mstr = msend.getPackage_withoutDataArray();
@@ -218,8 +218,8 @@ namespace DCS_100.Model
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.SaveTopology)
             {
-                ID_Machine = 0x0C,
-                Device_ID = 0x1000
+                ID_Machine = FinalConst.Machine_ID,
+                Device_ID = FinalConst.Device_ID
             };
 
             mstr = msend.getPackage_withoutDataArray();
@@ -245,8 +245,8 @@ namespace DCS_100.Model
 
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.Switch)
             {
-                ID_Machine = 0x0C,
-                Device_ID = 0x1000
+                ID_Machine = FinalConst.Machine_ID,
+                Device_ID = FinalConst.Device_ID
             };
 
             mstr = msend.getPackage_withoutDataArray();
@@ -269,8 +269,8 @@ namespace DCS_100.Model
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.DeviceVoiceChange)
             {
-                ID_Machine = 0x0C,
-                Device_ID = 0x1000
+                ID_Machine = FinalConst.Machine_ID,
+                Device_ID = FinalConst.Device_ID
             };
 
             mstr = msend.getPackage_withoutDataArray();
@@ -295,8 +295,8 @@ namespace DCS_100.Model
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.USBILChange)
             {
-                ID_Machine = 0x0C,
-                Device_ID = 0x1000
+                ID_Machine = FinalConst.Machine_ID,
+                Device_ID = FinalConst.Device_ID
             };
 
             mstr = msend.getPackage_withoutDataArray();
@@ -489,8 +489,8 @@ namespace DCS_100.Model
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.MP3Control)
             {
-                ID_Machine = 0x0C,
-                Device_ID = 0x1000
+                ID_Machine = FinalConst.Machine_ID,
+                Device_ID = FinalConst.Device_ID
             };
 
             mstr = msend.getPackage_withoutDataArray();
@@ -510,8 +510,8 @@ namespace DCS_100.Model
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.MP3RepeatControl)
             {
-                ID_Machine = 0x0C,
-                Device_ID = 0x1000
+                ID_Machine = FinalConst.Machine_ID,
+                Device_ID = FinalConst.Device_ID
             };
 
             mstr = msend.getPackage_withoutDataArray();
@@ -531,8 +531,8 @@ namespace DCS_100.Model
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.MP3RecordControl)
             {
-                ID_Machine = 0x0C,
-                Device_ID = 0x1000
+                ID_Machine = FinalConst.Machine_ID,
+                Device_ID = FinalConst.Device_ID
             };
 
             mstr = msend.getPackage_withoutDataArray();
@@ -554,8 +554,8 @@ namespace DCS_100.Model
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.AFBCSet)
             {
-                ID_Machine = 0x0C,
-                Device_ID = 0x1000
+                ID_Machine = FinalConst.Machine_ID,
+                Device_ID = FinalConst.Device_ID
             };
 
             mstr = msend.getPackage_withoutDataArray();
@@ -582,8 +582,8 @@ namespace DCS_100.Model
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.AFBC)
             {
-                ID_Machine = 0x0C,
-                Device_ID = 0x1000
+                ID_Machine = FinalConst.Machine_ID,
+                Device_ID = FinalConst.Device_ID
             };
 
             mstr = msend.getPackage_withoutDataArray();
@@ -603,8 +603,8 @@ namespace DCS_100.Model
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.PWMsg)
             {
-                ID_Machine = 0x0C,
-                Device_ID = 0x1000
+                ID_Machine = FinalConst.Machine_ID,
+                Device_ID = FinalConst.Device_ID
             };
 
             mstr = msend.getPackage_withDataArray(Msg);
@@ -629,8 +629,8 @@ namespace DCS_100.Model
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.PW)
             {
-                ID_Machine = 0x0C,
-                Device_ID = 0x1000
+                ID_Machine = FinalConst.Machine_ID,
+                Device_ID = FinalConst.Device_ID
             };
 
             mstr = msend.getPackage_withoutDataArray();
@@ -650,8 +650,8 @@ namespace DCS_100.Model
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.DiscussAssistEnable)
             {
-                ID_Machine = 0x0C,
-                Device_ID = 0x1000
+                ID_Machine = FinalConst.Machine_ID,
+                Device_ID = FinalConst.Device_ID
             };
 
             mstr = msend.getPackage_withoutDataArray();
@@ -678,8 +678,8 @@ namespace DCS_100.Model
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.DiscussAssistAllEnable)
             {
-                ID_Machine = 0x0C,
-                Device_ID = 0x1000
+                ID_Machine = FinalConst.Machine_ID,
+                Device_ID = FinalConst.Device_ID
             };
 
             mstr = msend.getPackage_withoutDataArray();
@@ -701,8 +701,8 @@ namespace DCS_100.Model
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.CameraControl)
             {
-                ID_Machine = 0x0C,
-                Device_ID = 0x1000
+                ID_Machine = FinalConst.Machine_ID,
+                Device_ID = FinalConst.Device_ID
             };
 
             mstr = msend.getPackage_withDataArray(cmd);
@@ -722,8 +722,8 @@ namespace DCS_100.Model
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.PTZControl)
             {
-                ID_Machine = 0x0C,
-                Device_ID = 0x1000
+                ID_Machine = FinalConst.Machine_ID,
+                Device_ID = FinalConst.Device_ID
             };
 
             mstr = msend.getPackage_withDataArray(type);
@@ -743,8 +743,8 @@ namespace DCS_100.Model
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.PTZPreset)
             {
-                ID_Machine = 0x0C,
-                Device_ID = 0x1000
+                ID_Machine = FinalConst.Machine_ID,
+                Device_ID = FinalConst.Device_ID
             };
 
             mstr = msend.getPackage_withDataArray(type);
@@ -764,8 +764,8 @@ namespace DCS_100.Model
             byte[] mstr = new byte[buffLength];
             LCommand msend = new LCommand(buffLength, DCS100_HOST_CMD.PTZTrace)
             {
-                ID_Machine = 0x0C,
-                Device_ID = 0x1000
+                ID_Machine = FinalConst.Machine_ID,
+                Device_ID = FinalConst.Device_ID
             };
 
             mstr = msend.getPackage_withDataArray(type);
