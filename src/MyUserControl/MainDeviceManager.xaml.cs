@@ -38,7 +38,7 @@ namespace DCS_100.MyUserControl
         bool StopSign = false;//为真时停止播放
         bool RepeatSign = false;
         public bool RecordSign = false;
-        private int i = 0;                        //录音计时器时间   
+        private int recordSeconds = 0;                       //录音计时器时间   
         private bool PrioritySign = false;
         SystemModel systemModel = null;//获取系统状态
         //判断USB是否插入
@@ -284,7 +284,7 @@ namespace DCS_100.MyUserControl
             {
                 if (RecordSign)
                 {
-                    i = 0;
+                    recordSeconds = 0;
                     this.RecordTimer.Start();
                     record_sign2.Fill = new SolidColorBrush(Colors.LightBlue);
                     MusicPause.IsEnabled = false;
@@ -315,12 +315,12 @@ namespace DCS_100.MyUserControl
         //计时器控件
         private void RecordTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
-            i = i + 1;
+            recordSeconds = recordSeconds + 1;
             DpInvoke(() =>
             {
-                // One DateTime tick is 100 ns, so 10,000,000 ticks make one second: i = 75 gives
-                // 00:01:15 and shows "01:15". The "mm" part wraps back to 00 after 59:59.
-                this.RecordTime.Content = new DateTime(i * 10000000L).ToString("mm:ss");
+                // One DateTime tick is 100 ns, so 10,000,000 ticks make one second: recordSeconds = 75
+                // gives 00:01:15 and shows "01:15". The "mm" part wraps back to 00 after 59:59.
+                this.RecordTime.Content = new DateTime(recordSeconds * 10000000L).ToString("mm:ss");
             });
         }
 
