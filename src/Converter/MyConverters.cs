@@ -18,7 +18,7 @@ namespace DCS_100.Converter
         /// <summary>
         /// 秒数 → mm:ss
         /// </summary>
-        public static IValueConverter TimeToStringConverter { get; } = new FuncConverter(value => new DateTime((long)value * 10000000L).ToString("mm:ss"));
+        public static IValueConverter TimeToStringConverter { get; } = new FuncConverter(value => new DateTime((long)value * FinalConst.TransformParam_Datetime).ToString("mm:ss"));
 
         /// <summary>
         /// 单元 TalkID → 单元序号 (6657 → 1, 6720 → 64, 6913 → 65)

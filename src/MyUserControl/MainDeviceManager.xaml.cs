@@ -320,7 +320,7 @@ namespace DCS_100.MyUserControl
             {
                 // One DateTime tick is 100 ns, so 10,000,000 ticks make one second: recordSeconds = 75
                 // gives 00:01:15 and shows "01:15". The "mm" part wraps back to 00 after 59:59.
-                this.RecordTime.Content = new DateTime(recordSeconds * 10000000L).ToString("mm:ss");
+                this.RecordTime.Content = new DateTime(recordSeconds * FinalConst.TransformParam_Datetime).ToString("mm:ss");
             });
         }
 
