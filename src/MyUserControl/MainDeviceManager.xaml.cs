@@ -256,8 +256,7 @@ namespace DCS_100.MyUserControl
             RepeatSign = !RepeatSign;
             if (SystemModel.GetInstance().OnConnected)
             {
-                var a = RepeatSign ? (byte)0x01 : (byte)0x00;
-                MainData.DCS100data.Sendcmd_Repeat(a);
+                MainData.DCS100data.Sendcmd_Repeat(RepeatSign ? (byte)0x01 : (byte)0x00);
             }
             if (RepeatSign)
             {
@@ -277,8 +276,7 @@ namespace DCS_100.MyUserControl
             RecordSign = !RecordSign;
             if (SystemModel.GetInstance().OnConnected)
             {
-                var a = RecordSign ? (byte)0x01 : (byte)0x00;
-                MainData.DCS100data.Sendcmd_Record(a);
+                MainData.DCS100data.Sendcmd_Record(RecordSign ? (byte)0x01 : (byte)0x00);
             }
             else
             {
