@@ -741,19 +741,18 @@ namespace DCS_100.MyUserControl
             this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal,
                 (System.Threading.ThreadStart)(() =>
                 {
-                    int Vol1;
                     if (IsSpeaker)
                     {
                         // Same 0–30 to 0–287.5 degree mapping as the slider handlers; a report of
                         // 15 turns the dial 143.75 degrees.
-                        RotationProperty.SetAngle(speakerVol, (Vol1 = UIDataBinding.SpeakerVol = Vol) * 287.5 / 30);
+                        RotationProperty.SetAngle(speakerVol, (UIDataBinding.SpeakerVol = Vol) * 287.5 / 30);
                         // Setting Value raises the slider's ValueChanged when it differs. That
                         // handler sends both volumes to the device while connected.
                         VolControl.Value = UIDataBinding.SpeakerVol;
                     }
                     else
                     {
-                        RotationProperty.SetAngle(monitorVol, (Vol1 = UIDataBinding.MonitorVol = Vol) * 287.5 / 30);
+                        RotationProperty.SetAngle(monitorVol, (UIDataBinding.MonitorVol = Vol) * 287.5 / 30);
                         MVolControl.Value = UIDataBinding.MonitorVol;
                     }
                 }));
@@ -824,7 +823,6 @@ namespace DCS_100.MyUserControl
                     }
                     return;
                 }
-                int TmpClientNum = ClientNum;
                 this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal,
            (System.Threading.ThreadStart)(() =>
            {
