@@ -60,8 +60,8 @@ namespace DCS_100.MyUserControl
             MyMessager.Register<bool>(ViewModelCommunication.OnConnected, OnConnectionChangedExecute);
             // A payload of 1 selects FIFO; any other byte selects Buzzer.
             MyMessager.Register<byte>("0x7e", OnFIFOChanged);
-            timers.Elapsed += Timer_Elapsed1;
-            timers.AutoReset = false;
+            researchTimer.Elapsed += ResearchTimer_Elapsed;
+            researchTimer.AutoReset = false;
         }
 
 
@@ -70,7 +70,7 @@ namespace DCS_100.MyUserControl
         /// the constructor attaches its handler above, even though it is declared below. With
         /// AutoReset false it fires once, 3 seconds after a search starts.
         /// </summary>
-        System.Timers.Timer timers = new System.Timers.Timer(3000);
+        System.Timers.Timer researchTimer = new System.Timers.Timer(3000);
 
         void PriorityChangedExecute(bool obj)
         {
@@ -350,12 +350,12 @@ namespace DCS_100.MyUserControl
                 {
                     SystemModel.GetInstance().ConnectionModel.DeviceScaner.startScan();
                     canResearch = false;
-                    timers.Start();
+                    researchTimer.Start();
                 }
             }
         }
 
-        private void Timer_Elapsed1(object sender, ElapsedEventArgs e)
+        private void ResearchTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
             canResearch = true;
         }
