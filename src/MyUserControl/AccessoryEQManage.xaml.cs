@@ -447,7 +447,7 @@ namespace DCS_100.MyUserControl
         /// </summary>
         private void SetEntireEnabledStatus(bool singleState, bool allState)
         {
-            bool controlEnabled = singleState || allState;
+            bool controlDisabled = singleState || allState;
             foreach (object item in new TraverseChildrenControls().GetChildren((System.Windows.Media.Visual)this.eqGrid, 1))
             {
                 if (item.GetType() == typeof(SpinnerControl))
@@ -455,21 +455,21 @@ namespace DCS_100.MyUserControl
                     if (((UIElement)item).Uid == "101" || ((UIElement)item).Uid == "102")
                         ((UIElement)item).IsEnabled = false;
                     else
-                        ((UIElement)item).IsEnabled = !controlEnabled;
+                        ((UIElement)item).IsEnabled = !controlDisabled;
                 }
                 if (item.GetType() == typeof(CheckBox))
                 {
-                    ((UIElement)item).IsEnabled = !controlEnabled;
+                    ((UIElement)item).IsEnabled = !controlDisabled;
                 }
                 if (item.GetType() == typeof(TComboBox))
                 {
-                    ((UIElement)item).IsEnabled = !controlEnabled;
+                    ((UIElement)item).IsEnabled = !controlDisabled;
                 }
 
             }
-            this.FlatBtn.IsEnabled = !controlEnabled;
-            this.SaveBtn.IsEnabled = !controlEnabled;
-            this.LoadBtn.IsEnabled = !controlEnabled;                
+            this.FlatBtn.IsEnabled = !controlDisabled;
+            this.SaveBtn.IsEnabled = !controlDisabled;
+            this.LoadBtn.IsEnabled = !controlDisabled;                
             this.bypassBtn.IsSelected = singleState;
             this.BypasAllBtn.IsSelected = allState;
         }

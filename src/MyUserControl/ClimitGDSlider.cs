@@ -140,13 +140,13 @@ namespace DCS_100.MyUserControl
             // Using the application dispatcher lets this be called from any thread.
             Application.Current.Dispatcher.Invoke((Action)(() =>
             {
-                bool controlEnabled = bypass || allBypass;
-                this.rightNoiseControl1.IsEnabled = !controlEnabled;
+                bool controlDisabled = bypass || allBypass;
+                this.rightNoiseControl1.IsEnabled = !controlDisabled;
                 this.bypassBtn.IsSelected = bypass;
                 this.BypasAllBtn.IsSelected = allBypass;
-                this.FlatBtn.IsEnabled = !controlEnabled;
-                this.SaveBtn.IsEnabled = !controlEnabled;
-                this.LoadBtn.IsEnabled = !controlEnabled;
+                this.FlatBtn.IsEnabled = !controlDisabled;
+                this.SaveBtn.IsEnabled = !controlDisabled;
+                this.LoadBtn.IsEnabled = !controlDisabled;
             }));
         }
 
