@@ -116,13 +116,13 @@ namespace DCS_100.MyUserControl
             var checkBox = sender as CheckBox;
             // The band index is taken from the last character of the checkbox name, so this only
             // works for single-digit names such as ckbypas0 to ckbypas7.
-            var cbxname = int.Parse(checkBox.Name.Substring(checkBox.Name.Length - 1, 1));
+            var eqindex = int.Parse(checkBox.Name.Substring(checkBox.Name.Length - 1, 1));
             if (!checkBox.IsChecked.HasValue) return;
             var isCheck = checkBox.IsChecked.Value ? (byte)1 : (byte)0;
-            m_eqEdit[cbxname].eq_byPass = isCheck;
+            m_eqEdit[eqindex].eq_byPass = isCheck;
             if (OnEQControlChangedEvent != null)
             {
-                OnEQControlChangedEvent(this, cbxname);
+                OnEQControlChangedEvent(this, eqindex);
             }
 
         }
