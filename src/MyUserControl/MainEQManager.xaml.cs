@@ -448,7 +448,7 @@ namespace DCS_100.MyUserControl
             systemModel = SystemModel.GetInstance();
             systemModel.ConnectionModel.UpdateEQControlBypassEvent += UpdateEQAllBypassFromData;
             systemModel.ConnectionModel.UpdateEQControlAllEvent += UpdateEQControlFromData;
-            systemModel.ConnectionModel.UpdateEQControlSingleEvent += UpdateEQControlFromData2;
+            systemModel.ConnectionModel.UpdateEQControlSingleEvent += UpdateEQControlSingleFromData;
         }
 
         public void UpdateEQAllBypassFromData(bool sts)
@@ -479,7 +479,7 @@ namespace DCS_100.MyUserControl
 
         }
 
-        public void UpdateEQControlFromData2(int eqindex, EQEdit[] eqEdit)
+        public void UpdateEQControlSingleFromData(int eqindex, EQEdit[] eqEdit)
         {
             this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new System.Threading.ThreadStart(() =>
             {
