@@ -85,7 +85,7 @@ namespace DCS_100.MyUserControl
         /// </summary>
         public void InitializeParameter()
         {
-            foreach (object item in new TraverseChildrenControls().GetChildren((System.Windows.Media.Visual)this.eqGrid, 1))
+            foreach (object item in new TraverseChildrenControls().GetChildren(this.eqGrid, 1))
             {
                 if (item.GetType() == typeof(SpinnerControl))
                     ((SpinnerControl)item).onSpinValueClickChangeEvent += new SpinnerControl.spinValueClickChange(this.OnSpinChangeHandle);
@@ -351,7 +351,7 @@ namespace DCS_100.MyUserControl
                     {
                         tmpQindex = 0;
                     }
-                    sp_Q.Value = (int)tmpQindex;
+                    sp_Q.Value = tmpQindex;
                     // After the clamp to 28, Final.PEQ_Q must hold at least 29 entries.
                     sp_Q.valueTxt = Final.PEQ_Q[tmpQindex].ToString("F1");
                     sp_Q.IsEnabled = true;
@@ -448,7 +448,7 @@ namespace DCS_100.MyUserControl
         private void SetEntireEnabledStatus(bool singleState, bool allState)
         {
             bool controlDisabled = singleState || allState;
-            foreach (object item in new TraverseChildrenControls().GetChildren((System.Windows.Media.Visual)this.eqGrid, 1))
+            foreach (object item in new TraverseChildrenControls().GetChildren(this.eqGrid, 1))
             {
                 if (item.GetType() == typeof(SpinnerControl))
                 {

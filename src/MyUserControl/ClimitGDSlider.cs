@@ -138,7 +138,7 @@ namespace DCS_100.MyUserControl
         private void RefreshControl(bool bypass, bool allBypass)
         {
             // Using the application dispatcher lets this be called from any thread.
-            Application.Current.Dispatcher.Invoke((Action)(() =>
+            Application.Current.Dispatcher.Invoke(() =>
             {
                 bool controlDisabled = bypass || allBypass;
                 this.rightNoiseControl1.IsEnabled = !controlDisabled;
@@ -147,7 +147,7 @@ namespace DCS_100.MyUserControl
                 this.FlatBtn.IsEnabled = !controlDisabled;
                 this.SaveBtn.IsEnabled = !controlDisabled;
                 this.LoadBtn.IsEnabled = !controlDisabled;
-            }));
+            });
         }
 
         private void FlatBtn_Click(object sender, RoutedEventArgs e)

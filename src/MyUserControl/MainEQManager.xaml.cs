@@ -344,7 +344,7 @@ namespace DCS_100.MyUserControl
                 }
                 if (SystemModel.GetInstance().OnConnected)
                 {
-                    MainData.DCS100data.Sendcmd_EQflat((byte)1);
+                    MainData.DCS100data.Sendcmd_EQflat(1);
                 }
                 UpdateEQ_byIndex();
                 return;

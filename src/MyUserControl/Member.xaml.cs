@@ -164,7 +164,7 @@ namespace DCS_100.MyUserControl
                 return;
             // The length is clamped to the bytes present, so {1, 5, a, b, c} yields a three-byte
             // name.
-            int size = Math.Min((int)obj[1], obj.Length - 2);
+            int size = Math.Min(obj[1], obj.Length - 2);
             byte[] memberName = new byte[size];
             for (int i = 0; i < size; i++)
                 memberName[i] = obj[i + 2];
