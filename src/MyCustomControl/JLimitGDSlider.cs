@@ -57,11 +57,11 @@ namespace DCS_100.MyCustomControl
             double threshold = ThresholdDb();
             double ratio = RatioValue();
             // 输入 -48..0 dB; 门限以下 1:1, 以上斜率 1/ratio
-            Point X(double input, double output) => new Point((input + range) / range * w, h - (output + range) / range * h);
+            Point ToPoint(double input, double output) => new Point((input + range) / range * w, h - (output + range) / range * h);
             double top = ratio <= 0 ? threshold : threshold + (0 - threshold) / ratio;
             Pen pen = new Pen(Brushes.SteelBlue, 2);
-            dc.DrawLine(pen, X(-range, -range), X(threshold, threshold));
-            dc.DrawLine(pen, X(threshold, threshold), X(0, top));
+            dc.DrawLine(pen, ToPoint(-range, -range), ToPoint(threshold, threshold));
+            dc.DrawLine(pen, ToPoint(threshold, threshold), ToPoint(0, top));
             dc.DrawText(new FormattedText(threshold + " dB  " + (RatioIndex < RatioStrings.Count ? RatioStrings[RatioIndex] : ""),
                 CultureInfo.CurrentCulture, FlowDirection.LeftToRight, new Typeface("Segoe UI"), 11, Brushes.Black, 1.0), new Point(4, 4));
         }
