@@ -246,18 +246,18 @@ namespace DCS_100.MyUserControl
                 checkBox.IsChecked = m_eqEdit[eindex].eq_byPass > 0;
             }
             //get the combox  control by index.
-            var cbx1 = (TComboBox)FindName("cbxeqType" + eindex);
-            if (cbx1 != null)
+            var typeComboBox = (TComboBox)FindName("cbxeqType" + eindex);
+            if (typeComboBox != null)
             {
                 int filterindex = m_eqEdit[eindex].eq_Filterindex;
-                cbx1.setSelectindex(filterindex);
+                typeComboBox.setSelectindex(filterindex);
                 // A bypassed band is disabled. An active band is enabled only while "bypass all"
                 // is off.
-                cbx1.IsEnabled = MainData.DCS100data.m_ChanelEdit.m_eqEdit[eindex].eq_byPass == 0;
+                typeComboBox.IsEnabled = MainData.DCS100data.m_ChanelEdit.m_eqEdit[eindex].eq_byPass == 0;
                 if (MainData.DCS100data.m_ChanelEdit.m_eqEdit[eindex].eq_byPass ==
                     0)
                 {
-                    cbx1.IsEnabled = MainData.DCS100data.m_ChanelEdit.eqAll_bypas == 0;
+                    typeComboBox.IsEnabled = MainData.DCS100data.m_ChanelEdit.eqAll_bypas == 0;
                 }
             }
 
