@@ -38,7 +38,7 @@ namespace DCS_100.MyUserControl
         bool StopSign = false;//为真时停止播放
         bool RepeatSign = false;
         public bool RecordSign = false;
-        private int i = 0;                        //录音计时器时间   
+        private int recordSeconds = 0;                       //录音计时器时间   
         private bool PrioritySign = false;
         SystemModel systemModel = null;//获取系统状态
         //判断USB是否插入
@@ -60,8 +60,8 @@ namespace DCS_100.MyUserControl
             MyMessager.Register<bool>(ViewModelCommunication.OnConnected, OnConnectionChangedExecute);
             // A payload of 1 selects FIFO; any other byte selects Buzzer.
             MyMessager.Register<byte>("0x7e", OnFIFOChanged);
-            timers.Elapsed += Timer_Elapsed1;
-            timers.AutoReset = false;
+            researchTimer.Elapsed += ResearchTimer_Elapsed;
+            researchTimer.AutoReset = false;
         }
 
 
@@ -70,7 +70,7 @@ namespace DCS_100.MyUserControl
         /// the constructor attaches its handler above, even though it is declared below. With
         /// AutoReset false it fires once, 3 seconds after a search starts.
         /// </summary>
-        System.Timers.Timer timers = new System.Timers.Timer(3000);
+        System.Timers.Timer researchTimer = new System.Timers.Timer(3000);
 
         void PriorityChangedExecute(bool obj)
         {
@@ -256,8 +256,7 @@ namespace DCS_100.MyUserControl
             RepeatSign = !RepeatSign;
             if (SystemModel.GetInstance().OnConnected)
             {
-                var a = RepeatSign ? (byte)0x01 : (byte)0x00;
-                MainData.DCS100data.Sendcmd_Repeat(a);
+                MainData.DCS100data.Sendcmd_Repeat(RepeatSign ? (byte)0x01 : (byte)0x00);
             }
             if (RepeatSign)
             {
@@ -277,14 +276,13 @@ namespace DCS_100.MyUserControl
             RecordSign = !RecordSign;
             if (SystemModel.GetInstance().OnConnected)
             {
-                var a = RecordSign ? (byte)0x01 : (byte)0x00;
-                MainData.DCS100data.Sendcmd_Record(a);
+                MainData.DCS100data.Sendcmd_Record(RecordSign ? (byte)0x01 : (byte)0x00);
             }
             else
             {
                 if (RecordSign)
                 {
-                    i = 0;
+                    recordSeconds = 0;
                     this.RecordTimer.Start();
                     record_sign2.Fill = new SolidColorBrush(Colors.LightBlue);
                     MusicPause.IsEnabled = false;
@@ -315,12 +313,12 @@ namespace DCS_100.MyUserControl
         //计时器控件
         private void RecordTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
-            i = i + 1;
+            recordSeconds = recordSeconds + 1;
             DpInvoke(() =>
             {
-                // One DateTime tick is 100 ns, so 10,000,000 ticks make one second: i = 75 gives
-                // 00:01:15 and shows "01:15". The "mm" part wraps back to 00 after 59:59.
-                this.RecordTime.Content = new DateTime(i * 10000000L).ToString("mm:ss");
+                // One DateTime tick is 100 ns, so 10,000,000 ticks make one second: recordSeconds = 75
+                // gives 00:01:15 and shows "01:15". The "mm" part wraps back to 00 after 59:59.
+                this.RecordTime.Content = new DateTime(recordSeconds * FinalConst.TransformParam_Datetime).ToString("mm:ss");
             });
         }
 
@@ -352,12 +350,12 @@ namespace DCS_100.MyUserControl
                 {
                     SystemModel.GetInstance().ConnectionModel.DeviceScaner.startScan();
                     canResearch = false;
-                    timers.Start();
+                    researchTimer.Start();
                 }
             }
         }
 
-        private void Timer_Elapsed1(object sender, ElapsedEventArgs e)
+        private void ResearchTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
             canResearch = true;
         }
@@ -743,19 +741,18 @@ namespace DCS_100.MyUserControl
             this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal,
                 (System.Threading.ThreadStart)(() =>
                 {
-                    int Vol1;
                     if (IsSpeaker)
                     {
                         // Same 0–30 to 0–287.5 degree mapping as the slider handlers; a report of
                         // 15 turns the dial 143.75 degrees.
-                        RotationProperty.SetAngle(speakerVol, (Vol1 = UIDataBinding.SpeakerVol = Vol) * 287.5 / 30);
+                        RotationProperty.SetAngle(speakerVol, (UIDataBinding.SpeakerVol = Vol) * 287.5 / 30);
                         // Setting Value raises the slider's ValueChanged when it differs. That
                         // handler sends both volumes to the device while connected.
                         VolControl.Value = UIDataBinding.SpeakerVol;
                     }
                     else
                     {
-                        RotationProperty.SetAngle(monitorVol, (Vol1 = UIDataBinding.MonitorVol = Vol) * 287.5 / 30);
+                        RotationProperty.SetAngle(monitorVol, (UIDataBinding.MonitorVol = Vol) * 287.5 / 30);
                         MVolControl.Value = UIDataBinding.MonitorVol;
                     }
                 }));
@@ -826,7 +823,6 @@ namespace DCS_100.MyUserControl
                     }
                     return;
                 }
-                int TmpClientNum = ClientNum;
                 this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal,
            (System.Threading.ThreadStart)(() =>
            {

@@ -116,13 +116,13 @@ namespace DCS_100.MyUserControl
             var checkBox = sender as CheckBox;
             // The band index is taken from the last character of the checkbox name, so this only
             // works for single-digit names such as ckbypas0 to ckbypas7.
-            var cbxname = int.Parse(checkBox.Name.Substring(checkBox.Name.Length - 1, 1));
+            var eqindex = int.Parse(checkBox.Name.Substring(checkBox.Name.Length - 1, 1));
             if (!checkBox.IsChecked.HasValue) return;
             var isCheck = checkBox.IsChecked.Value ? (byte)1 : (byte)0;
-            m_eqEdit[cbxname].eq_byPass = isCheck;
+            m_eqEdit[eqindex].eq_byPass = isCheck;
             if (OnEQControlChangedEvent != null)
             {
-                OnEQControlChangedEvent(this, cbxname);
+                OnEQControlChangedEvent(this, eqindex);
             }
 
         }
@@ -246,18 +246,18 @@ namespace DCS_100.MyUserControl
                 checkBox.IsChecked = m_eqEdit[eindex].eq_byPass > 0;
             }
             //get the combox  control by index.
-            var cbx1 = (TComboBox)FindName("cbxeqType" + eindex);
-            if (cbx1 != null)
+            var typeComboBox = (TComboBox)FindName("cbxeqType" + eindex);
+            if (typeComboBox != null)
             {
                 int filterindex = m_eqEdit[eindex].eq_Filterindex;
-                cbx1.setSelectindex(filterindex);
+                typeComboBox.setSelectindex(filterindex);
                 // A bypassed band is disabled. An active band is enabled only while "bypass all"
                 // is off.
-                cbx1.IsEnabled = MainData.DCS100data.m_ChanelEdit.m_eqEdit[eindex].eq_byPass == 0;
+                typeComboBox.IsEnabled = MainData.DCS100data.m_ChanelEdit.m_eqEdit[eindex].eq_byPass == 0;
                 if (MainData.DCS100data.m_ChanelEdit.m_eqEdit[eindex].eq_byPass ==
                     0)
                 {
-                    cbx1.IsEnabled = MainData.DCS100data.m_ChanelEdit.eqAll_bypas == 0;
+                    typeComboBox.IsEnabled = MainData.DCS100data.m_ChanelEdit.eqAll_bypas == 0;
                 }
             }
 
@@ -344,7 +344,7 @@ namespace DCS_100.MyUserControl
                 }
                 if (SystemModel.GetInstance().OnConnected)
                 {
-                    MainData.DCS100data.Sendcmd_EQflat((byte)1);
+                    MainData.DCS100data.Sendcmd_EQflat(1);
                 }
                 UpdateEQ_byIndex();
                 return;
@@ -448,7 +448,7 @@ namespace DCS_100.MyUserControl
             systemModel = SystemModel.GetInstance();
             systemModel.ConnectionModel.UpdateEQControlBypassEvent += UpdateEQAllBypassFromData;
             systemModel.ConnectionModel.UpdateEQControlAllEvent += UpdateEQControlFromData;
-            systemModel.ConnectionModel.UpdateEQControlSingleEvent += UpdateEQControlFromData2;
+            systemModel.ConnectionModel.UpdateEQControlSingleEvent += UpdateEQControlSingleFromData;
         }
 
         public void UpdateEQAllBypassFromData(bool sts)
@@ -479,7 +479,7 @@ namespace DCS_100.MyUserControl
 
         }
 
-        public void UpdateEQControlFromData2(int eqindex, EQEdit[] eqEdit)
+        public void UpdateEQControlSingleFromData(int eqindex, EQEdit[] eqEdit)
         {
             this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new System.Threading.ThreadStart(() =>
             {
