@@ -15,7 +15,7 @@ namespace DCS_100
     public TestWindow1()
     {
       this.InitializeComponent();
-      b555.Focus();
+      focusBox.Focus();
     }
 
     /// <summary>
@@ -32,10 +32,10 @@ namespace DCS_100
       lim.limit_release = myControl.glimtData.limit_release;
       lim.limit_threshold = myControl.glimtData.limit_threshold;
       SetLimitData(lim);
-      this.ttt.RatioIndex = lim.limit_ratio;
+      this.limitSlider.RatioIndex = lim.limit_ratio;
       // The slider shows the threshold offset by 64 from the stored value, e.g. a stored 70
       // displays as 6.
-      this.ttt.Threshold = lim.limit_threshold-64;
+      this.limitSlider.Threshold = lim.limit_threshold-64;
 
     }
 
