@@ -56,17 +56,17 @@ namespace DCS_100
         public bool isDevicePage
         {
             get { return IsDevicePage; }
-            // While voting runs, DV clears the stored flag again right after the change has been
+            // While voting runs, ClearDevicePageDuringVoting clears the stored flag again right after the change has been
             // announced.
             set 
             { 
                 IsDevicePage = value;
                 this.OnPropertyChanged(() => isDevicePage);
-                DV();
+                ClearDevicePageDuringVoting();
             }
         }
 
-        private void DV()
+        private void ClearDevicePageDuringVoting()
         {
             if(ConferenceData.DuringVoting)
             {
