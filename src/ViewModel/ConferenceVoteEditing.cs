@@ -272,7 +272,7 @@ namespace DCS_100.ViewModel
                 ConferenceData.EditedVoteTimes = value;
             }
         }
-        public static int ST;
+        public static int SavedSelectTimes;
         #endregion VoteTimes
 
         #endregion StartPage
@@ -775,8 +775,8 @@ namespace DCS_100.ViewModel
             // entries 0 to 4 of ConferenceVoteInformation.
             SelectTimes = Math.Max(Math.Min(5, this.SelectTimes), 1);
             VoteTimesSelectExecute(SelectTimes);
-            // ST keeps the saved count in a static, outside any one instance.
-            ST = SelectTimes;
+            // SavedSelectTimes keeps the saved count in a static, outside any one instance.
+            SavedSelectTimes = SelectTimes;
             // Vote numbers stored are 1-based; the entry read is index - 1.
             for (int index = 1; index <= SelectTimes; index++)
             {
