@@ -654,7 +654,7 @@ namespace DCS_100.ViewModel
             RestOfTimeString = new DateTime(_SettingSecond * _DateTimeRate).ToString("mm:ss");
             VoteSeries.Clear();
         }
-        private volatile bool show;
+        private volatile bool noVoterBoxShown;
         private void NoVoterExecute()
         {
             SloganString = LocalizationManager.GetString("vote_NV");
@@ -672,13 +672,13 @@ namespace DCS_100.ViewModel
             CanStart = false;
             CanStop = false;
             // MessageBox.Show blocks until closed, so it runs in a task and this method goes on to
-            // send the control command. The show flag limits the box to once per vote and is set
+            // send the control command. The noVoterBoxShown flag limits the box to once per vote and is set
             // before the box opens; the start methods clear it.
             Task.Factory.StartNew(() =>
             {
-                if (!show)
+                if (!noVoterBoxShown)
                 {
-                    show = true;
+                    noVoterBoxShown = true;
                     System.Windows.MessageBox.Show(LocalizationManager.GetString("vote_NV_MSG"), LocalizationManager.GetString("vote_NV"));
                 }
             });
@@ -789,7 +789,7 @@ namespace DCS_100.ViewModel
 
         private void StartVoteExecute(int obj)
         {
-            show = false;
+            noVoterBoxShown = false;
             ConferenceData.DuringVoting = true;
             // Stopping before _SettingSecond is reset keeps the earlier countdown from ticking
             // while the new time is set.
@@ -824,10 +824,10 @@ namespace DCS_100.ViewModel
 
         private void SingleStartVoteExecute()
         {
-            // isStart and show are set before the device check, so they change even when the
+            // isStart and noVoterBoxShown are set before the device check, so they change even when the
             // method returns with the no-device message.
             isStart = true;
-            show = false;
+            noVoterBoxShown = false;
             if (!MainDeviceManager.connectDevice)
             {
                 System.Windows.MessageBox.Show(LocalizationManager.GetString("Str_NoDevice"));
@@ -864,7 +864,7 @@ namespace DCS_100.ViewModel
         /// </summary>
         private void SingleStartVoteFromDeviceExecute()
         {
-            show = false;
+            noVoterBoxShown = false;
             if (!MainDeviceManager.connectDevice)
             {
                 System.Windows.MessageBox.Show(LocalizationManager.GetString("Str_NoDevice"));
