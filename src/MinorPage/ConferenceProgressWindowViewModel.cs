@@ -299,12 +299,12 @@ namespace DCS_100.MinorPage
             ViewModelCommunication.MyMessager.Register(ViewModelCommunication.VoteEndDataReceive, EndVoteExecute);
 
             ViewModelCommunication.MyMessager.Register("Lanuage", ChangeSlogan);
-            ViewModelCommunication.MyMessager.Register("HiddenPie", hidden);
+            ViewModelCommunication.MyMessager.Register("HiddenPie", HiddenPieExecute);
 
             ViewModelCommunication.MyMessager.Register("NOVOTER", NoVoterExecute);
         }
 
-        private void hidden()
+        private void HiddenPieExecute()
         {
             IsShowVotePie = false;
         }

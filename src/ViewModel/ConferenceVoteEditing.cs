@@ -601,7 +601,7 @@ namespace DCS_100.ViewModel
             MyMessager.Register(VotePreview, VotePreviewExecute);
             MyMessager.Register(VoteEndDataReceive, EndVote);
             MyMessager.Register("Lanuage", ChangeSlogan);
-            MyMessager.Register("HiddenPie", hidden);
+            MyMessager.Register("HiddenPie", HiddenPieExecute);
             MyMessager.Register("NOVOTER", NoVoterExecute);
             MyMessager.Register("VotingStart", SingleStartVoteFromDeviceExecute);
         }
@@ -609,7 +609,7 @@ namespace DCS_100.ViewModel
         /// <summary>
         /// Runs on the "HiddenPie" message.
         /// </summary>
-        private void hidden()
+        private void HiddenPieExecute()
         {
             IsShowVotePie = false;
         }
