@@ -36,7 +36,7 @@ namespace DCS_100.MinorPage
         /// DateTime ticks per second (one tick is 100 ns). Used to turn a second count into a
         /// DateTime for "mm:ss" formatting.
         /// </summary>
-        private long _DateTimeRate = 10000000;
+        private long _DateTimeRate = FinalConst.TransformParam_Datetime;
         /// <summary>
         /// Milliseconds per second, for timer intervals.
         /// </summary>

@@ -246,7 +246,7 @@ namespace DCS_100.ViewModel
             RestOfTimeString = new DateTime(_SettingSecond * _DateTimeRate).ToString("mm:ss");
         }
         private System.Timers.Timer _countDownTimer = new System.Timers.Timer(1000);
-        private long _DateTimeRate = 10000000;
+        private long _DateTimeRate = FinalConst.TransformParam_Datetime;
         private int _TimerRate = 1000;
         /// <summary>
         /// Fires every 1000 ms on a timer thread while AutoReset is true. At zero it keeps firing

@@ -482,7 +482,7 @@ namespace DCS_100.ViewModel
         /// this) formatted "mm:ss" turns 90 seconds into "01:30". Only minutes and seconds are
         /// shown, so the text covers 00:00 to 59:59.
         /// </summary>
-        private long _DateTimeRate = 10000000;
+        private long _DateTimeRate = FinalConst.TransformParam_Datetime;
 
         private int _TimerRate = 1000;
 
