@@ -621,14 +621,11 @@ namespace DCS_100
         /// </summary>
         private bool CanMoveToPreviousPage()
         {
-            bool canMove = ((ICanMove)FrameContent).CanMoveBackward;
-            return canMove;
+            return ((ICanMove)FrameContent).CanMoveBackward;
         }
         private bool CanMoveToNextPage()
         {
-            bool canMove = ((ICanMove)FrameContent).CanMoveForward;
-
-            return canMove;
+            return ((ICanMove)FrameContent).CanMoveForward;
         }
 
 

@@ -220,8 +220,7 @@ namespace DCS_100.ViewModel
                     try
                     {
                         // The preset index is used directly as the Dictionary key.
-                        int key = _PresetIndex;
-                        CameraIndex = Dictionary[key];
+                        CameraIndex = Dictionary[_PresetIndex];
                     }
                     catch (Exception ex)
                     {

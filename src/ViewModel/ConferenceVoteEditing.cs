@@ -752,8 +752,7 @@ namespace DCS_100.ViewModel
             ConferenceData.DuringVoting = false;
             System.Windows.Input.CommandManager.InvalidateRequerySuggested();
             // Here the return value of RefreshScreensInfo decides whether the preview is sent.
-            var IsHasScreen = ScreenInformation.RefreshScreensInfo();
-            if (IsHasScreen)
+            if (ScreenInformation.RefreshScreensInfo())
             {
                 MyMessager.Notify(VotePreview);
             }
