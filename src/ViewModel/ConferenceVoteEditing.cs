@@ -946,7 +946,7 @@ namespace DCS_100.ViewModel
         private void DataInitial()
         {
             SelectTimes = 1;
-            VoteTimesSelectExecute((1));
+            VoteTimesSelectExecute(1);
             VoteTime = 1;
         }
 
@@ -1038,7 +1038,7 @@ namespace DCS_100.ViewModel
         /// </summary>
         public void ChangeSlogan()
         {
-            if ((!CanStop && !End))
+            if (!CanStop && !End)
             {
                 SloganString = LocalizationManager.GetString("vote_prepare_S");
             }
