@@ -362,27 +362,27 @@ namespace DCS_100.ViewModel
         {
             // Control frame layout: protocol code, command byte for the current protocol, camera
             // address.
-            byte[] zoomData = { CameraSetting[2], _ProtocolArray[ProtocolTypeIndex].StopIris, CameraSetting[1] };
-            MainData.DCS100data.Sendcmd_PTZControl(zoomData);
+            byte[] ptzData = { CameraSetting[2], _ProtocolArray[ProtocolTypeIndex].StopIris, CameraSetting[1] };
+            MainData.DCS100data.Sendcmd_PTZControl(ptzData);
         }
 
         void IrisLarge()
         {
-            byte[] zoomData = { CameraSetting[2], _ProtocolArray[ProtocolTypeIndex].IrisLarge, CameraSetting[1] };
-            MainData.DCS100data.Sendcmd_PTZControl(zoomData);
+            byte[] ptzData = { CameraSetting[2], _ProtocolArray[ProtocolTypeIndex].IrisLarge, CameraSetting[1] };
+            MainData.DCS100data.Sendcmd_PTZControl(ptzData);
         }
 
         void IrisSmall()
         {
-            byte[] zoomData = { CameraSetting[2], _ProtocolArray[ProtocolTypeIndex].IrisSmall, CameraSetting[1] };
-            MainData.DCS100data.Sendcmd_PTZControl(zoomData);
+            byte[] ptzData = { CameraSetting[2], _ProtocolArray[ProtocolTypeIndex].IrisSmall, CameraSetting[1] };
+            MainData.DCS100data.Sendcmd_PTZControl(ptzData);
         }
 
         void ClearPreset()
         {
             // Preset frame layout: protocol code, preset index, action byte, camera address.
-            byte[] zoomData = { CameraSetting[2], PresetIndex, _ProtocolArray[ProtocolTypeIndex].Clear, CameraSetting[1] };
-            MainData.DCS100data.Sendcmd_PTZEditPreset(zoomData);
+            byte[] ptzData = { CameraSetting[2], PresetIndex, _ProtocolArray[ProtocolTypeIndex].Clear, CameraSetting[1] };
+            MainData.DCS100data.Sendcmd_PTZEditPreset(ptzData);
             // Only the label is cleared; Dictionary keeps its entry until the next
             // ReceiveCameraPreset.
             CameraIndex = "";
@@ -390,8 +390,8 @@ namespace DCS_100.ViewModel
 
         void SavePreset()
         {
-            byte[] zoomData = { CameraSetting[2], PresetIndex, _ProtocolArray[ProtocolTypeIndex].Save, CameraSetting[1] };
-            MainData.DCS100data.Sendcmd_PTZEditPreset(zoomData);
+            byte[] ptzData = { CameraSetting[2], PresetIndex, _ProtocolArray[ProtocolTypeIndex].Save, CameraSetting[1] };
+            MainData.DCS100data.Sendcmd_PTZEditPreset(ptzData);
             var Camera = LocalizationManager.GetString("Camera");
             // Uses the same "Camera" + number form as the labels built in ReceiveCameraPreset, so
             // it matches what a later reload shows.
@@ -400,46 +400,46 @@ namespace DCS_100.ViewModel
 
         void Recall()
         {
-            byte[] zoomData = { CameraSetting[2], PresetIndex, _ProtocolArray[ProtocolTypeIndex].Recall, CameraSetting[1] };
-            MainData.DCS100data.Sendcmd_PTZEditPreset(zoomData);
+            byte[] ptzData = { CameraSetting[2], PresetIndex, _ProtocolArray[ProtocolTypeIndex].Recall, CameraSetting[1] };
+            MainData.DCS100data.Sendcmd_PTZEditPreset(ptzData);
         }
 
         void StopFocus()
         {
-            byte[] zoomData = { CameraSetting[2], _ProtocolArray[ProtocolTypeIndex].StopFocus, CameraSetting[1] };
-            MainData.DCS100data.Sendcmd_PTZControl(zoomData);
+            byte[] ptzData = { CameraSetting[2], _ProtocolArray[ProtocolTypeIndex].StopFocus, CameraSetting[1] };
+            MainData.DCS100data.Sendcmd_PTZControl(ptzData);
         }
 
         void FocusNear()
         {
-            byte[] zoomData = { CameraSetting[2], _ProtocolArray[ProtocolTypeIndex].FocusNear, CameraSetting[1] };
-            MainData.DCS100data.Sendcmd_PTZControl(zoomData);
+            byte[] ptzData = { CameraSetting[2], _ProtocolArray[ProtocolTypeIndex].FocusNear, CameraSetting[1] };
+            MainData.DCS100data.Sendcmd_PTZControl(ptzData);
         }
 
         void StopZoom()
         {
-            byte[] zoomData = { CameraSetting[2], _ProtocolArray[ProtocolTypeIndex].StopZoom, CameraSetting[1] };
-            MainData.DCS100data.Sendcmd_PTZControl(zoomData);
+            byte[] ptzData = { CameraSetting[2], _ProtocolArray[ProtocolTypeIndex].StopZoom, CameraSetting[1] };
+            MainData.DCS100data.Sendcmd_PTZControl(ptzData);
         }
 
         void FocusFar()
         {
-            byte[] zoomData = { CameraSetting[2], _ProtocolArray[ProtocolTypeIndex].FocusFar, CameraSetting[1] };
-            MainData.DCS100data.Sendcmd_PTZControl(zoomData);
+            byte[] ptzData = { CameraSetting[2], _ProtocolArray[ProtocolTypeIndex].FocusFar, CameraSetting[1] };
+            MainData.DCS100data.Sendcmd_PTZControl(ptzData);
         }
 
         void ZoomOut()
         {
             Debug.WriteLine("ZoomOut");
-            byte[] zoomData = { CameraSetting[2], _ProtocolArray[ProtocolTypeIndex].ZoomOut, CameraSetting[1]};
-            MainData.DCS100data.Sendcmd_PTZControl(zoomData);
+            byte[] ptzData = { CameraSetting[2], _ProtocolArray[ProtocolTypeIndex].ZoomOut, CameraSetting[1]};
+            MainData.DCS100data.Sendcmd_PTZControl(ptzData);
         }
 
         void ZoomIn()
         {
             Debug.WriteLine("ZoomIn");
-            byte[] zoomData = { CameraSetting[2], _ProtocolArray[ProtocolTypeIndex].ZoomIn, CameraSetting[1] };
-            MainData.DCS100data.Sendcmd_PTZControl(zoomData);
+            byte[] ptzData = { CameraSetting[2], _ProtocolArray[ProtocolTypeIndex].ZoomIn, CameraSetting[1] };
+            MainData.DCS100data.Sendcmd_PTZControl(ptzData);
         }
 
         void Setting()
@@ -462,36 +462,36 @@ namespace DCS_100.ViewModel
         void StopMove()
         {
             Debug.WriteLine("Stop");
-            byte[] zoomData = { CameraSetting[2], _ProtocolArray[ProtocolTypeIndex].StopMove, CameraSetting[1] };
-            MainData.DCS100data.Sendcmd_PTZControl(zoomData);
+            byte[] ptzData = { CameraSetting[2], _ProtocolArray[ProtocolTypeIndex].StopMove, CameraSetting[1] };
+            MainData.DCS100data.Sendcmd_PTZControl(ptzData);
         }
 
         void DownMove()
         {
             Debug.WriteLine("Down");
-            byte[] zoomData = { CameraSetting[2], _ProtocolArray[ProtocolTypeIndex].MoveDown, CameraSetting[1] };
-            MainData.DCS100data.Sendcmd_PTZControl(zoomData);
+            byte[] ptzData = { CameraSetting[2], _ProtocolArray[ProtocolTypeIndex].MoveDown, CameraSetting[1] };
+            MainData.DCS100data.Sendcmd_PTZControl(ptzData);
         }
 
         void RightMove()
         {
             Debug.WriteLine("Right");
-            byte[] zoomData = { CameraSetting[2], _ProtocolArray[ProtocolTypeIndex].MoveRight, CameraSetting[1] };
-            MainData.DCS100data.Sendcmd_PTZControl(zoomData);
+            byte[] ptzData = { CameraSetting[2], _ProtocolArray[ProtocolTypeIndex].MoveRight, CameraSetting[1] };
+            MainData.DCS100data.Sendcmd_PTZControl(ptzData);
         }
 
         void LeftMove()
         {
             Debug.WriteLine("Left");
-            byte[] zoomData = { CameraSetting[2], _ProtocolArray[ProtocolTypeIndex].MoveLeft, CameraSetting[1] };
-            MainData.DCS100data.Sendcmd_PTZControl(zoomData);
+            byte[] ptzData = { CameraSetting[2], _ProtocolArray[ProtocolTypeIndex].MoveLeft, CameraSetting[1] };
+            MainData.DCS100data.Sendcmd_PTZControl(ptzData);
         }
 
         void UpMove()
         {
             Debug.WriteLine("Up");
-            byte[] zoomData = { CameraSetting[2], _ProtocolArray[ProtocolTypeIndex].MoveUp, CameraSetting[1] };
-            MainData.DCS100data.Sendcmd_PTZControl(zoomData);
+            byte[] ptzData = { CameraSetting[2], _ProtocolArray[ProtocolTypeIndex].MoveUp, CameraSetting[1] };
+            MainData.DCS100data.Sendcmd_PTZControl(ptzData);
         }
     }
 
