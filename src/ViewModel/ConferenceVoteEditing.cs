@@ -272,7 +272,7 @@ namespace DCS_100.ViewModel
                 ConferenceData.EditedVoteTimes = value;
             }
         }
-        public static int ST;
+        public static int SavedSelectTimes;
         #endregion VoteTimes
 
         #endregion StartPage
@@ -482,7 +482,7 @@ namespace DCS_100.ViewModel
         /// this) formatted "mm:ss" turns 90 seconds into "01:30". Only minutes and seconds are
         /// shown, so the text covers 00:00 to 59:59.
         /// </summary>
-        private long _DateTimeRate = 10000000;
+        private long _DateTimeRate = FinalConst.TransformParam_Datetime;
 
         private int _TimerRate = 1000;
 
@@ -601,7 +601,7 @@ namespace DCS_100.ViewModel
             MyMessager.Register(VotePreview, VotePreviewExecute);
             MyMessager.Register(VoteEndDataReceive, EndVote);
             MyMessager.Register("Lanuage", ChangeSlogan);
-            MyMessager.Register("HiddenPie", hidden);
+            MyMessager.Register("HiddenPie", HiddenPieExecute);
             MyMessager.Register("NOVOTER", NoVoterExecute);
             MyMessager.Register("VotingStart", SingleStartVoteFromDeviceExecute);
         }
@@ -609,7 +609,7 @@ namespace DCS_100.ViewModel
         /// <summary>
         /// Runs on the "HiddenPie" message.
         /// </summary>
-        private void hidden()
+        private void HiddenPieExecute()
         {
             IsShowVotePie = false;
         }
@@ -654,7 +654,7 @@ namespace DCS_100.ViewModel
             RestOfTimeString = new DateTime(_SettingSecond * _DateTimeRate).ToString("mm:ss");
             VoteSeries.Clear();
         }
-        private volatile bool show;
+        private volatile bool noVoterBoxShown;
         private void NoVoterExecute()
         {
             SloganString = LocalizationManager.GetString("vote_NV");
@@ -672,13 +672,13 @@ namespace DCS_100.ViewModel
             CanStart = false;
             CanStop = false;
             // MessageBox.Show blocks until closed, so it runs in a task and this method goes on to
-            // send the control command. The show flag limits the box to once per vote and is set
+            // send the control command. The noVoterBoxShown flag limits the box to once per vote and is set
             // before the box opens; the start methods clear it.
             Task.Factory.StartNew(() =>
             {
-                if (!show)
+                if (!noVoterBoxShown)
                 {
-                    show = true;
+                    noVoterBoxShown = true;
                     System.Windows.MessageBox.Show(LocalizationManager.GetString("vote_NV_MSG"), LocalizationManager.GetString("vote_NV"));
                 }
             });
@@ -752,8 +752,7 @@ namespace DCS_100.ViewModel
             ConferenceData.DuringVoting = false;
             System.Windows.Input.CommandManager.InvalidateRequerySuggested();
             // Here the return value of RefreshScreensInfo decides whether the preview is sent.
-            var IsHasScreen = ScreenInformation.RefreshScreensInfo();
-            if (IsHasScreen)
+            if (ScreenInformation.RefreshScreensInfo())
             {
                 MyMessager.Notify(VotePreview);
             }
@@ -775,8 +774,8 @@ namespace DCS_100.ViewModel
             // entries 0 to 4 of ConferenceVoteInformation.
             SelectTimes = Math.Max(Math.Min(5, this.SelectTimes), 1);
             VoteTimesSelectExecute(SelectTimes);
-            // ST keeps the saved count in a static, outside any one instance.
-            ST = SelectTimes;
+            // SavedSelectTimes keeps the saved count in a static, outside any one instance.
+            SavedSelectTimes = SelectTimes;
             // Vote numbers stored are 1-based; the entry read is index - 1.
             for (int index = 1; index <= SelectTimes; index++)
             {
@@ -789,7 +788,7 @@ namespace DCS_100.ViewModel
 
         private void StartVoteExecute(int obj)
         {
-            show = false;
+            noVoterBoxShown = false;
             ConferenceData.DuringVoting = true;
             // Stopping before _SettingSecond is reset keeps the earlier countdown from ticking
             // while the new time is set.
@@ -824,10 +823,10 @@ namespace DCS_100.ViewModel
 
         private void SingleStartVoteExecute()
         {
-            // isStart and show are set before the device check, so they change even when the
+            // isStart and noVoterBoxShown are set before the device check, so they change even when the
             // method returns with the no-device message.
             isStart = true;
-            show = false;
+            noVoterBoxShown = false;
             if (!MainDeviceManager.connectDevice)
             {
                 System.Windows.MessageBox.Show(LocalizationManager.GetString("Str_NoDevice"));
@@ -864,7 +863,7 @@ namespace DCS_100.ViewModel
         /// </summary>
         private void SingleStartVoteFromDeviceExecute()
         {
-            show = false;
+            noVoterBoxShown = false;
             if (!MainDeviceManager.connectDevice)
             {
                 System.Windows.MessageBox.Show(LocalizationManager.GetString("Str_NoDevice"));
@@ -947,7 +946,7 @@ namespace DCS_100.ViewModel
         private void DataInitial()
         {
             SelectTimes = 1;
-            VoteTimesSelectExecute((1));
+            VoteTimesSelectExecute(1);
             VoteTime = 1;
         }
 
@@ -1039,7 +1038,7 @@ namespace DCS_100.ViewModel
         /// </summary>
         public void ChangeSlogan()
         {
-            if ((!CanStop && !End))
+            if (!CanStop && !End)
             {
                 SloganString = LocalizationManager.GetString("vote_prepare_S");
             }
