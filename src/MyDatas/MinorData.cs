@@ -74,16 +74,16 @@ namespace DCS_100.MyDatas
         public EQParam ParamOfEQ(int eqindex)
         {
             EQParam param = new EQParam();
-            int x = M_ChanelEdit.m_eqEdit[eqindex].eq_freqindex;
-            int y = M_ChanelEdit.m_eqEdit[eqindex].eq_gainindex;
-            int z = M_ChanelEdit.m_eqEdit[eqindex].eq_qfactorindex;
-            int f = M_ChanelEdit.m_eqEdit[eqindex].eq_Filterindex;
+            int freqIndex = M_ChanelEdit.m_eqEdit[eqindex].eq_freqindex;
+            int gainIndex = M_ChanelEdit.m_eqEdit[eqindex].eq_gainindex;
+            int qFactorIndex = M_ChanelEdit.m_eqEdit[eqindex].eq_qfactorindex;
+            int filterIndex = M_ChanelEdit.m_eqEdit[eqindex].eq_Filterindex;
             byte bypass = M_ChanelEdit.m_eqEdit[eqindex].eq_byPass;
 
-            param.Freq = FFTConstaint.FreqTables[eqindex][x];
-            param.Gain = FFTConstaint.EqGain[y];
-            param.QValue = StrValueTables.QVFactorTable[z];
-            param.TypeFilter = f + 1;
+            param.Freq = FFTConstaint.FreqTables[eqindex][freqIndex];
+            param.Gain = FFTConstaint.EqGain[gainIndex];
+            param.QValue = StrValueTables.QVFactorTable[qFactorIndex];
+            param.TypeFilter = filterIndex + 1;
             param.ByPass = bypass;
             return param;
         }
@@ -92,16 +92,16 @@ namespace DCS_100.MyDatas
         public EQParam ParamOfFlatEQ(int eindex)
         {
             EQParam param = new EQParam();
-            int x = 0;
-            int y = 12;
-            int z = 14;
-            int f = 0;
+            int freqIndex = 0;
+            int gainIndex = 12;
+            int qFactorIndex = 14;
+            int filterIndex = 0;
             byte bypass = M_ChanelEdit.m_eqEdit[eindex].eq_byPass;
 
-            param.Freq = FFTConstaint.FreqTables[eindex][x];
-            param.Gain = FFTConstaint.EqGain[y];
-            param.QValue = StrValueTables.QVFactorTable[z];
-            param.TypeFilter = f + 1;
+            param.Freq = FFTConstaint.FreqTables[eindex][freqIndex];
+            param.Gain = FFTConstaint.EqGain[gainIndex];
+            param.QValue = StrValueTables.QVFactorTable[qFactorIndex];
+            param.TypeFilter = filterIndex + 1;
             param.ByPass = bypass;
             return param;
         }
@@ -109,15 +109,15 @@ namespace DCS_100.MyDatas
         public EQParam ParamOfFlatEQ_bypass(int eindex)
         {
             EQParam param = new EQParam();
-            int x = M_ChanelEdit.m_eqEdit[eindex].eq_freqindex;
-            int y = 36;
+            int freqIndex = M_ChanelEdit.m_eqEdit[eindex].eq_freqindex;
+            int gainIndex = 36;
             byte bypass = M_ChanelEdit.m_eqEdit[eindex].eq_byPass;
 
-            param.Freq = FFTConstaint.FreqTables[eindex][x];
-            param.Gain = FFTConstaint.EqGain[y];
+            param.Freq = FFTConstaint.FreqTables[eindex][freqIndex];
+            param.Gain = FFTConstaint.EqGain[gainIndex];
             param.ByPass = 1;
-            int z = M_ChanelEdit.m_eqEdit[eindex].eq_qfactorindex;
-            int f = M_ChanelEdit.m_eqEdit[eindex].eq_Filterindex;
+            int qFactorIndex = M_ChanelEdit.m_eqEdit[eindex].eq_qfactorindex;
+            int filterIndex = M_ChanelEdit.m_eqEdit[eindex].eq_Filterindex;
             return param;
         }
 
