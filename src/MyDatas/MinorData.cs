@@ -238,10 +238,10 @@ namespace DCS_100.MyDatas
             string path = MyDirectoryOperator.SaveFileDialog("eqbin", "SecondaryPEQ");
             if (string.IsNullOrWhiteSpace(path))
                 return;
-            MyInformations.ChannelEdit eQPA = new MyInformations.ChannelEdit(4);
+            MyInformations.ChannelEdit channelEdit = new MyInformations.ChannelEdit(4);
             for (int i = 0; i < 4; i++)
             {
-                eQPA.EqualizerEdits[i] = new MyInformations.EqualizerEdit() {
+                channelEdit.EqualizerEdits[i] = new MyInformations.EqualizerEdit() {
                     FilterIndex = M_ChanelEdit.m_eqEdit[i].eq_Filterindex,
                     FreqIndex = M_ChanelEdit.m_eqEdit[i].eq_freqindex, 
                     QFactorIndex = M_ChanelEdit.m_eqEdit[i].eq_qfactorindex, 
@@ -249,7 +249,7 @@ namespace DCS_100.MyDatas
                     Bypass =  M_ChanelEdit.m_eqEdit[i].eq_byPass
                 };
             }
-            VersionLib.Serializer.SaveBinFile(eQPA, path);
+            VersionLib.Serializer.SaveBinFile(channelEdit, path);
             MessageBox.Show("Save successfully");
         }
         public void LoadPEQ()
@@ -257,15 +257,15 @@ namespace DCS_100.MyDatas
             string path = MyDirectoryOperator.OpenFileDialog("eqbin", "SecondaryPEQ");
             if (MyFileOperator.IsFileInUse(path))
             {
-                var eQPAs = (VersionLib.Serializer.ReadBinFile(path)) as MyInformations.ChannelEdit;
+                var channelEdit = (VersionLib.Serializer.ReadBinFile(path)) as MyInformations.ChannelEdit;
                 int index = 0;
                 for (int i = 0; i < 4; i++)
                 {
-                    M_ChanelEdit.m_eqEdit[i].eq_Filterindex = eQPAs.EqualizerEdits[i].FilterIndex;
-                    M_ChanelEdit.m_eqEdit[i].eq_freqindex = eQPAs.EqualizerEdits[i].FreqIndex;
-                    M_ChanelEdit.m_eqEdit[i].eq_qfactorindex = eQPAs.EqualizerEdits[i].QFactorIndex;
-                    M_ChanelEdit.m_eqEdit[i].eq_gainindex = eQPAs.EqualizerEdits[i].GainIndex;
-                    M_ChanelEdit.m_eqEdit[i].eq_byPass = eQPAs.EqualizerEdits[i].Bypass;
+                    M_ChanelEdit.m_eqEdit[i].eq_Filterindex = channelEdit.EqualizerEdits[i].FilterIndex;
+                    M_ChanelEdit.m_eqEdit[i].eq_freqindex = channelEdit.EqualizerEdits[i].FreqIndex;
+                    M_ChanelEdit.m_eqEdit[i].eq_qfactorindex = channelEdit.EqualizerEdits[i].QFactorIndex;
+                    M_ChanelEdit.m_eqEdit[i].eq_gainindex = channelEdit.EqualizerEdits[i].GainIndex;
+                    M_ChanelEdit.m_eqEdit[i].eq_byPass = channelEdit.EqualizerEdits[i].Bypass;
                 }
                 if (SystemModel.GetInstance().OnConnected) SendCMD_PEQLoad();
             }
@@ -280,7 +280,7 @@ namespace DCS_100.MyDatas
             string path = MyDirectoryOperator.SaveFileDialog("combin", "SecondaryCompressor");
             if (string.IsNullOrWhiteSpace(path))
                 return;
-            MyInformations.LimitEdit eQPA = new MyInformations.LimitEdit()
+            MyInformations.LimitEdit limitEdit = new MyInformations.LimitEdit()
             {
                 Attack = LimitEdit.limit_attack,
                 Bypass = LimitEdit.limit_bypas,
@@ -289,7 +289,7 @@ namespace DCS_100.MyDatas
                 Release = LimitEdit.limit_release,
                 Threshold = LimitEdit.limit_threshold
             };
-            VersionLib.Serializer.SaveBinFile(eQPA, path);
+            VersionLib.Serializer.SaveBinFile(limitEdit, path);
             MessageBox.Show("Save successfully");
         }
         public void LoadCompressor()
