@@ -540,8 +540,8 @@ namespace DCS_100.MyDatas
             foreach (var i in fileNameIndir)
             {
                 VersionInformation vi = Serializer.ReadFromBinary(i);
-                Presentation T = new Presentation();
-                T.LoadFromStream(new MemoryStream(vi.ByteArrayData), Spire.Presentation.FileFormat.Auto);
+                Presentation presentation = new Presentation();
+                presentation.LoadFromStream(new MemoryStream(vi.ByteArrayData), Spire.Presentation.FileFormat.Auto);
                 string[] keyParts = vi.Key as string[];
                 // Rebuilds the deck name from the key saved by SaveSlidesAsBinary, dropping the
                 // last dot-separated part. For example, ["Q3","report","pptx"] gives "Q3.report",
@@ -550,7 +550,7 @@ namespace DCS_100.MyDatas
                 string slideName = keyParts != null && keyParts.Length > 0
                     ? string.Join(".", keyParts, 0, Math.Max(1, keyParts.Length - 1))
                     : vi.Key.ToString();
-                T.SaveToFile(dir + slideName + ".pptx", FileFormat.Pptx2007);
+                presentation.SaveToFile(dir + slideName + ".pptx", FileFormat.Pptx2007);
             }
         }
         #endregion
