@@ -645,9 +645,9 @@ namespace DCS_100.MyDatas
                     MainData.DCS100data.m_ChanelEdit.m_eqEdit[i].eq_Filterindex = eqvalue[j++];
                     // C# evaluates operands left to right, so the first j++ reads the hundreds
                     // byte and the second the remainder. For example, 2 and 57 give 257.
-                    MainData.DCS100data.m_ChanelEdit.m_eqEdit[i].eq_freqindex = (int)(eqvalue[j++] * 100 + eqvalue[j++]);
+                    MainData.DCS100data.m_ChanelEdit.m_eqEdit[i].eq_freqindex = eqvalue[j++] * 100 + eqvalue[j++];
                     MainData.DCS100data.m_ChanelEdit.m_eqEdit[i].eq_qfactorindex = eqvalue[j++];
-                    MainData.DCS100data.m_ChanelEdit.m_eqEdit[i].eq_gainindex = (int)(eqvalue[j++]);
+                    MainData.DCS100data.m_ChanelEdit.m_eqEdit[i].eq_gainindex = eqvalue[j++];
                     MainData.DCS100data.m_ChanelEdit.m_eqEdit[i].eq_byPass = eqvalue[j++];
                 }
                 if (DCS_100.Model.SystemModel.GetInstance().OnConnected)
@@ -662,7 +662,7 @@ namespace DCS_100.MyDatas
                     var channelEdit = Serializer.ReadBinFile(filename) as ChannelEdit;
                     // Replaces the whole CHEdit instance, so code still holding the previous
                     // m_ChanelEdit reference does not see the loaded values.
-                    DCS100data.m_ChanelEdit = ExtendedConvert.ToOldChannelEdit(channelEdit as ChannelEdit);
+                    DCS100data.m_ChanelEdit = ExtendedConvert.ToOldChannelEdit(channelEdit);
                     if (DCS_100.Model.SystemModel.GetInstance().OnConnected)
                     {
                         DCS100data.Sendcmd_EQLoad(); //Send the saved value to Main Device
