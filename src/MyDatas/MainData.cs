@@ -86,7 +86,7 @@ namespace DCS_100.MyDatas
             // earlier is kept.
             if (devProvision == null)
             {
-                devProvision = new CommLibrary.DeviceProvision() { pMachineID = 12, pDeviceID = 4096 };
+                devProvision = new CommLibrary.DeviceProvision() { pMachineID = FinalConst.Machine_ID, pDeviceID = FinalConst.Device_ID };
             }
 
             MainDeviceData = new VersionInformation()
@@ -571,7 +571,7 @@ namespace DCS_100.MyDatas
                 FIFOData[1] = isFIFO ? (byte)0x01 : (byte)0x00;
                 // Passes 12 and 4096 directly instead of reading devProvision, so changing
                 // devProvision does not affect this command.
-                CMDSender.SendCMD_FIFO(Client(), 12, 4096, FIFOData);
+                CMDSender.SendCMD_FIFO(Client(), FinalConst.Machine_ID, FinalConst.Device_ID, FIFOData);
             }
         }
         public void SendCMD_ReturnUserName()
