@@ -981,17 +981,17 @@ namespace DCS_100.Model
                         SetMusicRepeatFromDataEvent?.Invoke(Package[11]);
                     }
                     break;
-                case FinalConst.CMD_Type_FBCFixlters:
+                case 73:
                     if (!QuickConnect)
                     {
-                        string UUIDString = FinalConst.CMD_Type_FBCFixlters.ToString("x2") + "-";
+                        string UUIDString = 73.ToString("x2") + "-";
                         UUIDString += Package[11].ToString();
                     }
                     break;
-                case FinalConst.CMD_Type_FBCSet:
+                case 70:
                     if (!QuickConnect)
                     {
-                        string SNString = FinalConst.CMD_Type_FBCSet.ToString("x2") + "-";
+                        string SNString = 70.ToString("x2") + "-";
                         for (int i = 0; i < 4; i++)
                         {
                             SNString += Package[12 + i].ToString("x2");
